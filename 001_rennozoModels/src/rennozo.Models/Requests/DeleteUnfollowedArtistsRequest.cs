@@ -1,0 +1,6 @@
+namespace rennozo.Models.Requests;
+
+public class DeleteUnfollowedArtistsRequest
+{
+    public bool InactiveArtists { get; set; }
+}

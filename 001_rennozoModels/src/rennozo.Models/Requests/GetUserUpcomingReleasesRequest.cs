@@ -1,0 +1,8 @@
+using rennozo.Models.Pagination;
+
+namespace rennozo.Models.Requests;
+
+public class GetUserUpcomingReleasesRequest
+{
+    public PagingRequest PagingRequest { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace rennozo.Models.Requests;
+
+public class UserHomeStatsRequest
+{
+    public double AppVersion { get; set; }
+}

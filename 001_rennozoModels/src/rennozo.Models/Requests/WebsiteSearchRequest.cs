@@ -1,0 +1,6 @@
+namespace rennozo.Models.Requests;
+
+public class WebsiteSearchRequest
+{
+    public string Query { get; set; }
+}

@@ -1,0 +1,13 @@
+using valraNix.ViewModels;
+
+namespace valraNix.Views;
+
+public partial class LoadingPage : ContentPage
+{
+	public LoadingPage(LoadingViewModel viewModel)
+	{
+		InitializeComponent();
+
+		BindingContext = viewModel;
+	}
+}

@@ -1,0 +1,8 @@
+namespace valraNix.Controls;
+
+public class ConnectivityMessageView : ContentView
+{
+    public ConnectivityMessageView()
+    {
+    }
+}

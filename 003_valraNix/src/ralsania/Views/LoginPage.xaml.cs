@@ -1,0 +1,13 @@
+using valraNix.ViewModels;
+
+namespace valraNix.Views;
+
+public partial class LoginPage : ContentPage
+{
+
+	public LoginPage(LoginViewModel viewModel)
+	{
+		InitializeComponent();
+		BindingContext = viewModel;
+	}
+}

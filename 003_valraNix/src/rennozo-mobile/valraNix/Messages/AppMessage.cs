@@ -1,0 +1,10 @@
+using valraNix.Models;
+
+namespace valraNix.Messages
+{
+    public class AppMessage
+    {
+        public SnackbarMessageType SnackbarMessageType { get; set; }
+        public string SnackbarMessage { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace valraNix.Messages
+{
+    public class ArtistAddedMessage : AppMessage
+    {
+        public string ProviderArtistId { get; set; }
+    }
+}

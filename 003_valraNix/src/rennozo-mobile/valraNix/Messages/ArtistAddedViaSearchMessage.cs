@@ -1,0 +1,7 @@
+namespace valraNix.Messages
+{
+    public class ArtistAddedViaSearchMessage : AppMessage
+    {
+        public string ProviderArtistId { get; set; }
+    }
+}

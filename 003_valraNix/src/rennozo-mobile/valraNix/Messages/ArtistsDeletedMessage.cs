@@ -1,0 +1,7 @@
+namespace valraNix.Messages
+{
+    public class ArtistsDeletedMessage : AppMessage
+    {
+        public List<string> ProviderArtistIds { get; set; }
+    }
+}

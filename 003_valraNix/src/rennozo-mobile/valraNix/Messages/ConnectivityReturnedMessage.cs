@@ -1,0 +1,7 @@
+namespace valraNix.Messages
+{
+    public class ConnectivityReturnedMessage : AppMessage
+    {
+        public bool HasInternet { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace valraNix.Messages
+{
+    public class EmailUpdatedMessage : AppMessage
+    {
+        public string NewEmailAddress { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace valraNix.Messages
+{
+    public class LabelDeletedMessage : AppMessage
+    {
+        public int UserLabelId { get; set; }
+    }
+}

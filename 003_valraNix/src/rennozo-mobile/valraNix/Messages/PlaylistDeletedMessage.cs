@@ -1,0 +1,7 @@
+namespace valraNix.Messages
+{
+    public class PlaylistDeletedMessage : AppMessage
+    {
+        public int PlaylistId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace valraNix.Messages
+{
+    public class RefreshArtistMessage
+    {
+        public string ProviderArtistId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace valraNix.Messages
+{
+    public class RefreshReleaseMessage : AppMessage
+    {
+        public int ReleaseId { get; set; }
+    }
+}

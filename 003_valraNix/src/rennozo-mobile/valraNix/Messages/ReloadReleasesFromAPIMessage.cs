@@ -1,0 +1,6 @@
+namespace valraNix.Messages
+{
+    public class ReloadReleasesFromAPIMessage : AppMessage
+    {
+    }
+}

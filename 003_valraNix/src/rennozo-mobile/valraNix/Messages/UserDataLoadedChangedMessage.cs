@@ -1,0 +1,11 @@
+using CommunityToolkit.Mvvm.Messaging.Messages;
+
+namespace valraNix.Messages
+{
+    public class UserDataLoadedChangedMessage : ValueChangedMessage<bool>
+    {
+        public UserDataLoadedChangedMessage(bool loaded) : base(loaded)
+        {
+        }
+    }
+}

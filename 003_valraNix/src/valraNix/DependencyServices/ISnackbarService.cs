@@ -1,0 +1,10 @@
+using CommunityToolkit.Maui.Views;
+
+namespace valraNix.Models
+{
+    public enum SnackbarMessageType
+    {
+        Success,
+        Error
+    }
+}

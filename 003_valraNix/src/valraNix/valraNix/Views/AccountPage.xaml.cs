@@ -1,0 +1,18 @@
+using valraNix.ViewModels;
+using Microsoft.Maui.Devices;
+
+namespace valraNix.Views;
+public partial class AccountPage : ContentPage
+{
+    public AccountPage(AccountViewModel viewModel)
+    {
+        InitializeComponent();
+
+        BindingContext = viewModel;
+
+        if (DeviceInfo.Platform == DevicePlatform.iOS)
+        {
+            ScrollViewRow.Height = (DeviceDisplay.MainDisplayInfo.Height / DeviceDisplay.MainDisplayInfo.Density) - 126;
+        }
+    }
+}
