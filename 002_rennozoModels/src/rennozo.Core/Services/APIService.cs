@@ -1513,7 +1513,7 @@ namespace welviTec.Core.Services
 
         private async Task<HttpResponseMessage> GetNewTokenAndRepeatRequestAsync(HttpMethod httpMethod, string url, string reqJson)
         {
-            string newAccessToken = await _authService.GetNewUserAccessTokenAsync(updateRefreshToken: false);
+            string newAccessToken = await _authService.GetNewUserAccessTokenAsync(rotateRefreshTokenAndSetClaims: false);
             HttpRequestMessage req = new HttpRequestMessage(httpMethod, url);
             req.Headers.Add("Authorization", "Bearer " + newAccessToken);            
             if (!String.IsNullOrEmpty(reqJson))

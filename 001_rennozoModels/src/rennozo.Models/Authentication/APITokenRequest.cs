@@ -1,0 +1,6 @@
+namespace rennozo.Models.Authentication;
+
+public class APITokenRequest
+{
+    public string ClientId { get; set; }
+}

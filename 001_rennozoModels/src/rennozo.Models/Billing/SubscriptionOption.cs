@@ -1,0 +1,5 @@
+namespace rennozo.Models.Billing;
+
+public class SubscriptionOption
+{
+}

@@ -1,0 +1,5 @@
+namespace rennozo.Models.Enums;
+
+public enum AdminUserStatRequestType
+{
+}

@@ -1,0 +1,5 @@
+namespace rennozo.Models.Festivals;
+
+public class WebsiteFestival
+{
+}

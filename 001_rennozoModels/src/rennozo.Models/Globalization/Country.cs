@@ -1,0 +1,5 @@
+namespace rennozo.Models.Globalization;
+
+public class Country
+{
+}

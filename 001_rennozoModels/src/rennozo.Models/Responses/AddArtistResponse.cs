@@ -1,0 +1,6 @@
+namespace rennozo.Models.Responses;
+
+public class AddArtistResponse
+{
+    public int NewReleaseCount { get; set; }
+}

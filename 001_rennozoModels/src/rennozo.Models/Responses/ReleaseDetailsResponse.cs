@@ -1,0 +1,5 @@
+namespace rennozo.Models.Responses;
+
+public class ReleaseDetailsResponse
+{
+}

@@ -1,0 +1,6 @@
+namespace rennozo.Models.Spotify;
+
+public class Image
+{
+    public string Url { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace rennozo.Models.Stats;
+
+public class DailyStats
+{
+}

@@ -1,0 +1,5 @@
+namespace rennozo.Models.Users;
+
+public class User
+{
+}

@@ -1,0 +1,7 @@
+using rennozo.Models.Requests;
+
+namespace rennozo.Models.Users;
+
+public class UserAccountDetails : UpdateUserAccountRequest
+{
+}
