@@ -47,7 +47,7 @@ public class StandInFixture : IAsyncLifetime
         var query = HttpUtility.ParseQueryString(login.Headers.Location.Query);
 
         var identity = new ClaimsIdentity("stand-in");
-        var accessor = new HttpContextAccessor { HttpContext = new DefaultHttpContext { User = new ClaimsPrincipal(identity) } };
+        var accessor = new SessionContextAccessor { HttpContext = new DefaultHttpContext { User = new ClaimsPrincipal(identity) } };
         var cache = new AuthMemoryCache(Options.Create(new MemoryCacheOptions()));
         var auth = new AuthService(new HttpClient(), accessor, new JwtSecurityTokenHandler(), Configuration, cache, null);
         var apiToken = await auth.GetAPIToken(query["signintoken"]);
@@ -56,6 +56,12 @@ public class StandInFixture : IAsyncLifetime
         var user = Store.Users.Values.First(f => f.UserName == identity.FindFirst(ClaimTypes.Name).Value);
         return new Session(api, auth, identity, cache, user, query["requestemail"]);
     }
+}
+
+/// <summary>Keeps the signed-in user's context for the whole test: HttpContextAccessor's is async-local, so it would not outlive SignInAsync.</summary>
+public class SessionContextAccessor : IHttpContextAccessor
+{
+    public HttpContext HttpContext { get; set; }
 }
 
 public record Session(APIService Api, AuthService Auth, ClaimsIdentity Identity, AuthMemoryCache Cache, StandInUser User, string RequestEmail);
