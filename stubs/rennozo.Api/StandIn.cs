@@ -7,7 +7,7 @@ namespace rennozo.Api;
 public static class StandIn
 {
     // Routes that answer without a bearer token.
-    static readonly string[] OpenPaths = { "/api/account/login", "/api/token", "/api/share/", "/api/website/" };
+    static readonly string[] OpenPaths = { "/api/account/login", "/api/token", "/api/share/", "/api/website/", "/api/users/validateemailaddress" };
 
     public static WebApplication Build(string[] args)
     {
@@ -23,7 +23,8 @@ public static class StandIn
             {
                 var header = context.Request.Headers.Authorization.ToString();
                 var principal = header.StartsWith("Bearer ") ? context.RequestServices.GetRequiredService<Tokens>().ValidateAccessToken(header.Substring(7)) : null;
-                if (principal == null)
+                // A deleted user's tokens stop working.
+                if (principal == null || context.RequestServices.GetRequiredService<Store>().User(principal.FindFirstValue(ClaimTypes.NameIdentifier)) == null)
                 {
                     context.Response.StatusCode = StatusCodes.Status401Unauthorized;
                     return;
@@ -42,7 +43,8 @@ public static class StandIn
     public static string UserId(this HttpContext context) => context.User.FindFirstValue(ClaimTypes.NameIdentifier);
 
     /// <summary>Answers with Newtonsoft JSON in PascalCase, as APIService reads it.</summary>
-    public static IResult Json(object value) => Results.Content(JsonConvert.SerializeObject(value), "application/json");
+    public static IResult Json(object value, int statusCode = StatusCodes.Status200OK) =>
+        Results.Content(JsonConvert.SerializeObject(value), "application/json", statusCode: statusCode);
 
     /// <summary>Reads a Newtonsoft JSON body, as APIService sends it.</summary>
     public static async Task<T> ReadAsync<T>(this HttpRequest request)
