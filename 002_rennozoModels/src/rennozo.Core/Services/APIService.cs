@@ -511,12 +511,12 @@ namespace welviTec.Core.Services
         public async Task<IEnumerable<SearchArtist>> SearchArtists(string searchTerm)
         {
             string accessToken = await _authService.GetUserAccessToken();
-            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Get, $"api/artists/search/" + searchTerm);
+            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Get, $"api/artists/search/" + Uri.EscapeDataString(searchTerm));
             req.Headers.Add("Authorization", "Bearer " + accessToken);
             HttpResponseMessage response = await _httpClient.SendAsync(req);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                response = await GetNewTokenAndRepeatRequestAsync(HttpMethod.Get, $"api/artists/search/" + searchTerm, "");
+                response = await GetNewTokenAndRepeatRequestAsync(HttpMethod.Get, $"api/artists/search/" + Uri.EscapeDataString(searchTerm), "");
             }
             if (response.IsSuccessStatusCode)
             {
@@ -617,7 +617,7 @@ namespace welviTec.Core.Services
             return null;
         }
 
-        public async Task<List<Playlist>> GetPlaylistsAsync(GetPlaylistsRequest getPlaylistsRequest)
+        public async Task<List<Playlist>> GetPlaylistsAsync(GetPlaylistsRequest getPlaylistsRequest = null)
         {
             string accessToken = await _authService.GetUserAccessToken();
             string url = $"api/playlists/";
@@ -1399,7 +1399,7 @@ namespace welviTec.Core.Services
         public async Task<IEnumerable<SearchArtist>> GetLabelArtistsAsync(string labelName)
         {
             string accessToken = await _authService.GetUserAccessToken();
-            string url = $"api/artists/label/?labelName={labelName}";
+            string url = $"api/artists/label/?labelName={Uri.EscapeDataString(labelName)}";
             HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Get, url);
             req.Headers.Add("Authorization", "Bearer " + accessToken);
             HttpResponseMessage response = await _httpClient.SendAsync(req);
@@ -1417,7 +1417,7 @@ namespace welviTec.Core.Services
         public async Task<IEnumerable<SearchArtist>> SearchLabelArtistsAsync(string searchTerm, string labelName)
         {
             string accessToken = await _authService.GetUserAccessToken();
-            string url = $"api/artists/searchlabel/?searchTerm={searchTerm}&labelName={labelName}";
+            string url = $"api/artists/searchlabel/?searchTerm={Uri.EscapeDataString(searchTerm)}&labelName={Uri.EscapeDataString(labelName)}";
             HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Get, url);
             req.Headers.Add("Authorization", "Bearer " + accessToken);
             HttpResponseMessage response = await _httpClient.SendAsync(req);

@@ -111,7 +111,7 @@ public static class DateToStringHelper
         }
         else if (fromWeekendDays < -1)
         {
-            day = string.Format(UIResources.DateStringInXDays, fromWeekendDays);
+            day = string.Format(UIResources.DateStringXDaysAgo, -fromWeekendDays);
         }
 
         if (toLower)

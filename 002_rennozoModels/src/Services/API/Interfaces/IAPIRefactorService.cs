@@ -54,7 +54,7 @@ public interface IAPIService
     Task<IEnumerable<BasicFestivalArtist>> GetFestivalOtherArtists(int festivalId);
 
     Task<IEnumerable<User>> GetUsers();
-    Task<List<Playlist>> GetPlaylistsAsync(GetPlaylistsRequest getPlaylistsRequest);
+    Task<List<Playlist>> GetPlaylistsAsync(GetPlaylistsRequest getPlaylistsRequest = null);
     Task<Playlist> GetPlaylistAsync(int playlistId);
     Task<PlaylistInfo> GetPlaylistInfoAsync(string providerPlaylistId);
     Task<List<PlaylistTrack>> BrowsePlaylistTracksAsync(string providerPlaylistId, int limit, int offset);

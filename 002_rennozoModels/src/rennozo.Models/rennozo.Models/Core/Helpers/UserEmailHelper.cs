@@ -89,7 +89,7 @@ namespace welviTec.Core.Helpers
                 CodeValidated = true;
                 CodeIncorrect = false;
             }
-            else if (FullInputCodeArr.Length == EmailVerificationCode.Length)
+            else if (FullInputCode.Length == EmailVerificationCode.Length)
             {
                 CodeIncorrect = true;
                 CodeValidated = false;
