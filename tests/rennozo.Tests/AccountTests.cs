@@ -18,8 +18,7 @@ public class AccountTests
 
     static string EmailOf(Session session) => session.User.UserName + "@example.com";
 
-    // GenerateEmailVerificationCodeAsync reads UIResources.EmailConfirmationCodeSent: runs once UIResources.resx is built in (issue 3).
-    [Fact(Skip = "needs UIResources.resx (issue 3)")]
+    [Fact]
     public async Task SetUpFlow_SendsAVerificationCode_AndAcceptsItAfterAWrongOne()
     {
         var session = await _standIn.SignInAsync();
