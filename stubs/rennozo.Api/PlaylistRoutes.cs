@@ -1,5 +1,4 @@
 // Stand-in for the rennozo API server, which is not in this repository: the playlists and playlist filters routes.
-using Newtonsoft.Json;
 using rennozo.Models.Entities;
 using rennozo.Models.Playlists;
 using rennozo.Models.Requests;
@@ -228,10 +227,10 @@ public static class PlaylistRoutes
     }
 
     /// <summary>An ApiResponse in the body, whatever the status, as AddPlaylistFilter(s)Async reads it.</summary>
-    static IResult Answer(int statusCode, string message) => Results.Content(JsonConvert.SerializeObject(new ApiResponse
+    static IResult Answer(int statusCode, string message) => StandIn.Json(new ApiResponse
     {
         Success = statusCode == StatusCodes.Status200OK,
         Error = statusCode != StatusCodes.Status200OK,
         Message = message
-    }), "application/json", null, statusCode);
+    }, statusCode);
 }
