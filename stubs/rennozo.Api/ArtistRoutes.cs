@@ -57,9 +57,9 @@ public static class ArtistRoutes
             return artist == null ? Results.NotFound() : StandIn.Json(new Image { Url = artist.Image });
         });
 
-        app.MapPost("api/artists/activateartists/", async (HttpContext context) => SetActive(context.Music(), await context.Request.ReadAsync<List<string>>(), true));
-        app.MapPost("api/artists/deactivateartists/", async (HttpContext context) => SetActive(context.Music(), await context.Request.ReadAsync<List<string>>(), false));
-        app.MapPost("api/artists/deactivateartistsrequest/", async (HttpContext context) =>
+        app.MapPost("api/artists/activateartists/", async Task<IResult> (HttpContext context) => SetActive(context.Music(), await context.Request.ReadAsync<List<string>>(), true));
+        app.MapPost("api/artists/deactivateartists/", async Task<IResult> (HttpContext context) => SetActive(context.Music(), await context.Request.ReadAsync<List<string>>(), false));
+        app.MapPost("api/artists/deactivateartistsrequest/", async Task<IResult> (HttpContext context) =>
             SetActive(context.Music(), (await context.Request.ReadAsync<DeleteArtistsRequest>())?.Artists?.Select(s => s.ProviderArtistId).ToList(), false));
 
         app.MapPost("api/artists/deleteunfollowedartists/", async (HttpContext context) =>
