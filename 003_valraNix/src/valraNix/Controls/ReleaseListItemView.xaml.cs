@@ -5,17 +5,30 @@ namespace valraNix.Controls;
 
 public partial class ReleaseListItemView : ContentView
 {
+	public ReleaseListItemView()
+	{
+		InitializeComponent();
+	}
+
+    public static readonly BindableProperty ReleaseListItemProperty = BindableProperty.Create(
+        nameof(ReleaseListItem), 
+        typeof(ReleaseListItem), 
+        typeof(ReleaseListItemView), 
+        default(ReleaseListItem),
+        BindingMode.TwoWay);
+
     public ReleaseListItem ReleaseListItem
     {
-        get { return (ReleaseListItem)GetValue(InformationalReleaseListItemProperty); }
-        set { SetValue(InformationalReleaseListItemProperty, value); }
+        get { return (ReleaseListItem)GetValue(ReleaseListItemProperty); }
+        set { SetValue(ReleaseListItemProperty, value); }
     }
 
-    public static readonly BindableProperty InformationalReleaseListItemProperty =
-        BindableProperty.Create(propertyName: "ReleaseListItem",
-            returnType: typeof(ReleaseListItem),
-            declaringType: typeof(ReleaseListItemView)
-        );
+    public static readonly BindableProperty NavigateCommandProperty = BindableProperty.Create(
+        nameof(NavigateCommand), 
+        typeof(ICommand), 
+        typeof(ReleaseListItemView), 
+        default(ICommand),
+        BindingMode.TwoWay);
 
     public ICommand NavigateCommand
     {
@@ -23,26 +36,16 @@ public partial class ReleaseListItemView : ContentView
         set { SetValue(NavigateCommandProperty, value); }
     }
 
-    public static readonly BindableProperty NavigateCommandProperty =
-        BindableProperty.Create(propertyName: "NavigateCommand",
-            returnType: typeof(ICommand),
-            declaringType: typeof(ReleaseListItemView)
-        );
+    public static readonly BindableProperty PlayOnSpotifyCommandProperty = BindableProperty.Create(
+        nameof(PlayOnSpotifyCommand),
+        typeof(ICommand),
+        typeof(ReleaseListItemView),
+        default(ICommand),
+        BindingMode.TwoWay);
 
     public ICommand PlayOnSpotifyCommand
     {
         get { return (ICommand)GetValue(PlayOnSpotifyCommandProperty); }
         set { SetValue(PlayOnSpotifyCommandProperty, value); }
-    }
-
-    public static readonly BindableProperty PlayOnSpotifyCommandProperty =
-        BindableProperty.Create(propertyName: "PlayOnSpotifyCommand",
-            returnType: typeof(ICommand),
-            declaringType: typeof(ReleaseListItemView)
-        );
-
-    public ReleaseListItemView()
-    {
-		InitializeComponent();
     }
 }

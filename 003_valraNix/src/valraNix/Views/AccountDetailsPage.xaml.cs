@@ -4,8 +4,9 @@ using valraNix.ViewModels;
 
 public partial class AccountDetailsPage : ContentPage
 {
-    public AccountDetailsPage()
+    public AccountDetailsPage(AccountDetailsViewModel viewModel)
     {
         InitializeComponent();
+        this.BindingContext = viewModel;
     }
 }

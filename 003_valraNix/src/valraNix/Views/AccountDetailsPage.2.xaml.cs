@@ -4,9 +4,8 @@ using valraNix.ViewModels;
 
 public partial class AccountDetailsPage : ContentPage
 {
-    public AccountDetailsPage(AccountDetailsViewModel viewModel)
+    public AccountDetailsPage()
     {
         InitializeComponent();
-        this.BindingContext = viewModel;
     }
 }
