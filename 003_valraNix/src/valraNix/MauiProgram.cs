@@ -8,7 +8,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Hosting;
 using System.IdentityModel.Tokens.Jwt;
-using rennozo.Models.Models;
+using Mopups.Hosting;
 using Mopups.Interfaces;
 using Mopups.Services;
 using Microsoft.Maui.Hosting;
