@@ -1,0 +1,5 @@
+namespace rennozo.Models.Artists;
+
+public class ArtistsFilter
+{
+}
