@@ -44,7 +44,7 @@ public partial class AppTemplatesDictionary : ResourceDictionary
         var highlightBorder = new RoundRectangle
         {
             CornerRadius = new CornerRadius(8),
-            Fill = (Brush)FindResource("BoxHighlightBorder"),
+            Fill = (Color)FindResource("BoxHighlightBorder"),
             HeightRequest = 20,
             HorizontalOptions = LayoutOptions.Fill
         };
@@ -59,7 +59,7 @@ public partial class AppTemplatesDictionary : ResourceDictionary
         {
             Margin = new Thickness(0, 2, 0, 0),
             CornerRadius = new CornerRadius(8),
-            Fill = (Brush)FindResource("FrameBackground"),
+            Fill = (Color)FindResource("FrameBackground"),
             HeightRequest = 146,
             HorizontalOptions = LayoutOptions.Fill
         };

@@ -10,7 +10,7 @@ using Microsoft.Maui.Graphics;
 
 public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
 {
-	private sealed partial class vh
+	private sealed partial class UpcomingReleaseListViewTemplate
 	{
 		internal object LoadDataTemplate()
 		{
@@ -31,7 +31,7 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
 			roundRectangle.SetValue(Grid.ColumnProperty, 0);
 			roundRectangle.SetValue(Grid.ColumnSpanProperty, 2);
 			roundRectangle.CornerRadius = new CornerRadius(8);
-			roundRectangle.Fill = (Brush)GetResource("BoxHighlightBorder");
+			roundRectangle.Fill = (Color)GetResource("BoxHighlightBorder");
 			roundRectangle.HeightRequest = 20;
 			roundRectangle.HorizontalOptions = LayoutOptions.Fill;
 			roundRectangle.SetBinding(VisualElement.IsVisibleProperty, new Binding("Release.UpcomingReleaseGroup.FirstReleaseDate", converter: new IsTommorowConverter()));
@@ -44,7 +44,7 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
 			roundRectangle1.SetValue(Grid.ColumnSpanProperty, 2);
 			roundRectangle1.Margin = new Thickness(0, 2, 0, 0);
 			roundRectangle1.CornerRadius = new CornerRadius(8);
-			roundRectangle1.Fill = (Brush)GetResource("FrameBackground");
+			roundRectangle1.Fill = (Color)GetResource("FrameBackground");
 			roundRectangle1.HeightRequest = 80;
 			roundRectangle1.HorizontalOptions = LayoutOptions.Fill;
 			roundRectangle1.VerticalOptions = LayoutOptions.Start;

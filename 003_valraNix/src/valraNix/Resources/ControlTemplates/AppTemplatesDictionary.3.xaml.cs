@@ -9,7 +9,7 @@ namespace valraNix.Resources.ControlTemplates;
 
 public partial class AppTemplatesDictionary : ResourceDictionary
 {
-	private sealed partial class SelectableUserArtistTemplate
+	private sealed partial class SelectableUserArtistListViewTemplate
 	{
 		internal object LoadDataTemplate()
 		{

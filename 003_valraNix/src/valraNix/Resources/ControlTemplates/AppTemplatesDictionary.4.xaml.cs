@@ -5,7 +5,7 @@ namespace valraNix.Resources.ControlTemplates
 {
     public partial class AppTemplatesDictionary : Microsoft.Maui.Controls.ResourceDictionary
     {
-        private sealed partial class vm
+        private sealed partial class PlaylistStatusNotExistsOnlyTemplate
         {
             internal object LoadDataTemplate()
             {
@@ -59,7 +59,7 @@ namespace valraNix.Resources.ControlTemplates
                 global::Microsoft.Maui.Controls.Internals.NameScope __nsroot = new global::Microsoft.Maui.Controls.Internals.NameScope();
                 global::Microsoft.Maui.Controls.Internals.NameScope.SetNameScope(__element1, __nsroot);
                 __element1.SetValue(global::Microsoft.Maui.Controls.Compatibility.Layout.PaddingProperty, new global::Microsoft.Maui.Thickness(8.00, 2.00, 8.00, 2.00));
-                __relx0.Mode = global::Microsoft.Maui.Controls.RelativeBindingSourceMode.Self;
+                __relx0.Mode = global::Microsoft.Maui.Controls.RelativeBindingSourceMode.TemplatedParent;
                 global::Microsoft.Maui.Controls.RelativeBindingSource xrelb0 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension<global::Microsoft.Maui.Controls.RelativeBindingSource>)__relx0).ProvideValue(null);
                 __bind1.Source = xrelb0;
                 global::Microsoft.Maui.Controls.BindingBase xb1 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension<global::Microsoft.Maui.Controls.BindingBase>)__bind1).ProvideValue(null);
@@ -114,7 +114,7 @@ namespace valraNix.Resources.ControlTemplates
                 nsresolver0.Add("res", "clr-namespace:rennozo.Models.Resources;assembly=rennozo.Models");
                 nsresolver0.Add("toolkit", "http://schemas.microsoft.com/dotnet/2022/maui/toolkit");
                 paravalue0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXamlTypeResolver), (global::Microsoft.Maui.Controls.Xaml.IXamlTypeResolver)new global::Microsoft.Maui.Controls.Xaml.Internals.XamlTypeResolver(nsresolver0,
-                           typeof(global::valraNix.Resources.ControlTemplates.AppTemplatesDictionary.vm).Assembly));
+                           typeof(global::valraNix.Resources.ControlTemplates.AppTemplatesDictionary.PlaylistStatusNotExistsOnlyTemplate).Assembly));
                 paravalue0.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider)new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1598, 56)));
                 object xv3 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)staticResourceExtension0).ProvideValue(paravalue0);
                 __setter3.Value = xv3;
@@ -182,7 +182,7 @@ namespace valraNix.Resources.ControlTemplates
                 nsresolver1.Add("res", "clr-namespace:rennozo.Models.Resources;assembly=rennozo.Models");
                 nsresolver1.Add("toolkit", "http://schemas.microsoft.com/dotnet/2022/maui/toolkit");
                 paravalue1.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXamlTypeResolver), (global::Microsoft.Maui.Controls.Xaml.IXamlTypeResolver)new global::Microsoft.Maui.Controls.Xaml.Internals.XamlTypeResolver(nsresolver1,
-                           typeof(global::valraNix.Resources.ControlTemplates.AppTemplatesDictionary.vm).Assembly));
+                           typeof(global::valraNix.Resources.ControlTemplates.AppTemplatesDictionary.PlaylistStatusNotExistsOnlyTemplate).Assembly));
                 paravalue1.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider)new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1630, 24)));
                 object xv4 = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)staticResourceExtension1).ProvideValue(paravalue1);
                 __element5.TextColor = (global::Microsoft.Maui.Graphics.Color)xv4;

@@ -56,7 +56,7 @@ public partial class AppTemplatesDictionary
         var highlightBorder = new RoundRectangle
         {
             CornerRadius = new CornerRadius(8),
-            Fill = (Brush)LookupResource("BoxHighlightBorder"),
+            Fill = (Color)LookupResource("BoxHighlightBorder"),
             HeightRequest = 20,
             HorizontalOptions = LayoutOptions.Fill
         };
@@ -71,7 +71,7 @@ public partial class AppTemplatesDictionary
         {
             Margin = new Thickness(0, 2, 0, 0),
             CornerRadius = new CornerRadius(8),
-            Fill = (Brush)LookupResource("FrameBackground"),
+            Fill = (Color)LookupResource("FrameBackground"),
             HeightRequest = 146,
             HorizontalOptions = LayoutOptions.Fill
         };

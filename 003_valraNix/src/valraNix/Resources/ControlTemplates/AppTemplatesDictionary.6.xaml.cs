@@ -1,18 +1,7 @@
 namespace valraNix.Resources.ControlTemplates;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class AppTemplatesDictionary : ResourceDictionary
 {
-	/// <summary>
-	/// Gets the global singleton instance of AppTemplatesDictionary.
-	/// </summary>
-	public static AppTemplatesDictionary Instance { get; } = new AppTemplatesDictionary();
-
-	public AppTemplatesDictionary()
-    {
-		InitializeComponent();
-	}
-
 	/// <summary>
 	/// Creates the card template for a release notification. The templated parent supplies
 	/// NavigateCommand and ReleaseNotification.

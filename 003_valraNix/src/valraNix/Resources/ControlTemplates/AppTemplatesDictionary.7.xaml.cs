@@ -4,11 +4,6 @@ namespace valraNix.Resources.ControlTemplates;
 
 public partial class AppTemplatesDictionary
 {
-	public AppTemplatesDictionary()
-	{
-		InitializeComponent();
-	}
-	
 	public DataTemplate SelectableUserArtistDataTemplate { get; set; } = new DataTemplate(() =>
     {
 	    var grid = new Grid
@@ -72,8 +67,7 @@ public partial class AppTemplatesDictionary
 	    var divider = new BoxView()
 	    {
 		    HeightRequest = 1,
-		    Color = (Color)Application.Current!.Resources.MergedDictionaries
-			    .First(rd => rd.Source!.ToString()!.Contains("RennozoColorDictionary.xaml"))["ItemSeparator"]
+		    Color = (Color)Application.Current!.Resources["ItemSeparator"]
 	    };
 	    grid.SetRow(divider, 1);
 	    grid.SetColumnSpan(divider, 2);
@@ -90,8 +84,7 @@ public partial class AppTemplatesDictionary
 	    var setterSelectedTrigger = new Setter
 	    {
 		    Property = VisualElement.BackgroundColorProperty,
-		    Value = Application.Current!.Resources.MergedDictionaries
-			    .First(rd => rd.Source!.ToString()!.Contains("RennozoColorDictionary.xaml"))["ItemSelectedBackground"]
+		    Value = Application.Current!.Resources["ItemSelectedBackground"]
 	    };
 
 	    triggerSelected.Setters.Add(setterSelectedTrigger);
@@ -104,8 +97,7 @@ public partial class AppTemplatesDictionary
 	    var setterUnselectedTrigger = new Setter
 	    {
 		    Property = VisualElement.BackgroundColorProperty,
-		    Value = Application.Current!.Resources.MergedDictionaries
-			    .First(rd => rd.Source!.ToString()!.Contains("RennozoColorDictionary.xaml"))["BasicListBackground"]
+		    Value = Application.Current!.Resources["BasicListBackground"]
 	    };
 
 	    triggerUnselected.Setters.Add(setterUnselectedTrigger);

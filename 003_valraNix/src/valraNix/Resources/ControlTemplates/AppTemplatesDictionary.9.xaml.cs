@@ -34,7 +34,7 @@ namespace valraNix.Resources.ControlTemplates
             var background = new RoundRectangle
             {
                 CornerRadius = new CornerRadius(8),
-                Fill = (Brush)FindResource("FrameBackground"),
+                Fill = (Color)FindResource("FrameBackground"),
                 HeightRequest = 80,
                 HorizontalOptions = LayoutOptions.Fill
             };

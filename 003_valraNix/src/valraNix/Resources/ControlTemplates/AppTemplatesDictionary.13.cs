@@ -9,7 +9,7 @@ namespace valraNix.Resources.ControlTemplates {
 
     public partial class AppTemplatesDictionary : ResourceDictionary {
 
-        private sealed partial class ux {
+        private sealed partial class AppTabBarViewTemplate {
 
             internal object LoadDataTemplate() {
                 var tabBar = new Grid();
@@ -17,7 +17,7 @@ namespace valraNix.Resources.ControlTemplates {
                 tabBar.Padding = new Thickness(0d, 12d, 0d, 12d);
                 tabBar.BackgroundColor = new Color(0.18431373f, 0.22745098f, 0.28235295f, 1f);
                 tabBar.SetBinding(BindableObject.BindingContextProperty,
-                    new Binding(".", source: new RelativeBindingSource(RelativeBindingSourceMode.Self)));
+                    new Binding(".", source: RelativeBindingSource.TemplatedParent));
                 tabBar.ColumnDefinitions = new ColumnDefinitionCollection(
                     new ColumnDefinition(GridLength.Star),
                     new ColumnDefinition(GridLength.Star),
@@ -77,7 +77,7 @@ namespace valraNix.Resources.ControlTemplates {
             }
 
             private object FindStaticResource(string key) {
-                object value;
+                object value = null;
                 foreach (object parent in parentValues) {
                     if (parent is VisualElement element && element.Resources.TryGetValue(key, out value))
                         return value;

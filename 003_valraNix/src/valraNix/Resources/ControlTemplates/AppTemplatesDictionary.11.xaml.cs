@@ -8,7 +8,7 @@ namespace valraNix.Resources.ControlTemplates
 {
 	public partial class AppTemplatesDictionary : ResourceDictionary
 	{
-		private sealed partial class vb
+		private sealed partial class BlueAppButtonViewTemplate
 		{
 			internal object LoadDataTemplate()
 			{

@@ -2,7 +2,7 @@ namespace valraNix.Resources.ControlTemplates;
 public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.ResourceDictionary
 {
 
-      private sealed partial class vl {
+      private sealed partial class PlaylistStatusTemplate {
 
         internal object LoadDataTemplate()
         {
@@ -242,7 +242,7 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
           });
           var __that0 = new global::Microsoft.Maui.Controls.Label
           {
-            FontFamily = "Inter-Bold",
+            FontFamily = "Figtree-Bold",
             FontSize = 11.00,
             Text = "STATUS",
             VerticalOptions = global::Microsoft.Maui.Controls.LayoutOptions.Center,
@@ -402,7 +402,7 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
           var __styleServices = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider();
           __styleServices.Add(typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __styleTarget);
           __styleServices.Add(typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __styleTarget);
-          __styleServices.Add(typeof (global::Microsoft.Maui.Controls.Xaml.IXamlTypeResolver), new global::Microsoft.Maui.Controls.Xaml.Internals.XamlTypeResolver(__namespaces, typeof (global::valraNix.Resources.ControlTemplates.AppTemplatesDictionary.vl).Assembly));
+          __styleServices.Add(typeof (global::Microsoft.Maui.Controls.Xaml.IXamlTypeResolver), new global::Microsoft.Maui.Controls.Xaml.Internals.XamlTypeResolver(__namespaces, typeof (global::valraNix.Resources.ControlTemplates.AppTemplatesDictionary.PlaylistStatusTemplate).Assembly));
           __styleServices.Add(typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1556, 36)));
           __that2.Style = (global::Microsoft.Maui.Controls.Style)((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)new global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension
           {
