@@ -1,8 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
-using rennozo.Models.Constants;
-using rennozo.Models.Extensions;
 using rennozo.Models.Responses;
 using rennozo.Models.Resources;
 using rennozo.Models.Users;
@@ -424,6 +422,7 @@ public partial class UserSetupViewModel : BaseViewModel
     [RelayCommand]
     private async Task ValidateCodeAsync()
     {
+        InputCode = String.Concat(FullInputCodeArr);
         _userEmailHelper.FullInputCode = InputCode;
         CodeValidated = await _userEmailHelper.ValidateCodeAsync();
         CodeIncorrect = _userEmailHelper.CodeIncorrect;
