@@ -6,8 +6,6 @@ using rennozo.Models.Requests;
 using valraNix.Helpers;
 using valraNix.Messages;
 using valraNix.Models;
-using valraNix.Models.Requests;
-using valraNix.Pages;
 using valraNix.Services;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Devices;
