@@ -4,6 +4,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using rennozo.Models.Artists;
 using rennozo.Models.Collections;
 using rennozo.Models.Entities;
+using rennozo.Models.Enums;
 using rennozo.Models.Requests;
 using rennozo.Models.Resources;
 using valraNix.Helpers;
@@ -83,7 +84,7 @@ public partial class ArtistDetailsViewModel : BaseViewModel
 
 		WeakReferenceMessenger.Default.Register<PlaylistChangedMessage>(this, async (r, m) =>
 		{
-			if (m.PlaylistFilter.PlaylistFilterType == PlaylistFilterType.Artist && m.PlaylistFilter.ProviderArtistId == _fullArtist.Artist.ProviderArtistId)
+			if (m.PlaylistFilter.PlaylistFilterType == (int)PlaylistFilterTypes.Artist && m.PlaylistFilter.ProviderArtistId == _fullArtist.Artist.ProviderArtistId)
 			{
 				await LoadArtistDetailsAsync();
 				await SnackbarHelper.ShowSnackbar(m.SnackbarMessageType, m.SnackbarMessage);
@@ -180,7 +181,7 @@ public partial class ArtistDetailsViewModel : BaseViewModel
 			PlaylistFilter = new PlaylistFilter()
 			{
 				FKId = _fullArtist.Artist.UserArtistId,
-				PlaylistFilterType = PlaylistFilterType.Artist,
+				PlaylistFilterType = (int)PlaylistFilterTypes.Artist,
 				DisplayName = _fullArtist.Artist.Name,
 				ProviderArtistId = _fullArtist.Artist.ProviderArtistId
 			},
@@ -220,7 +221,7 @@ public partial class ArtistDetailsViewModel : BaseViewModel
 	}
 
 	[RelayCommand]
-	private async Task NavigateToUpcomingReleaseAsync(UpcomingReleaseGroup release)
+	private async Task NavigateToUpcomingReleaseAsync(UpcomingReleaseGroupNotification release)
 	{
 		var route = new Dictionary<string, object>
 		{

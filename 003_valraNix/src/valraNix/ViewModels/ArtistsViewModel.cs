@@ -26,6 +26,7 @@ public partial class ArtistsViewModel : BaseViewModel
 {
     #region Fields
     private List<UserArtist>? _artistsData;
+    public List<UserArtist>? ArtistsData { get => _artistsData; set => _artistsData = value; }
 
     private int _searchResultCount;
 
@@ -391,7 +392,7 @@ public partial class ArtistsViewModel : BaseViewModel
             {
                 ["Artist"] = artist.ReturnUserArtist()
             };
-            await Shell.Current.GoToAsync(nameof(Views.Pages.ArtistDetailsPage), navigationParameter);
+            await Shell.Current.GoToAsync(nameof(Views.ArtistDetailsPage), navigationParameter);
         }
     }
 

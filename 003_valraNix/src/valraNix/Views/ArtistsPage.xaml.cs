@@ -4,10 +4,23 @@ using CommunityToolkit.Maui.Behaviors;
 using CommunityToolkit.Maui.Converters;
 using rennozo.Models.Resources;
 using valraNix.Controls;
+using valraNix.Models;
+using valraNix.ViewModels;
 using iOSSpecific = Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific;
 
 public partial class ArtistsPage : ContentPage
 {
+    private RowDefinition ScrollViewRow, TabBarRow;
+    private HeaderView Header;
+    private SearchBar SearchBar;
+
+    public ArtistsPage( ArtistsViewModel vm )
+    {
+        InitializeComponent( );
+
+        BindingContext = vm;
+    }
+
     private void InitializeComponent()
     {
         Resources.Add("InvertedBoolConverter", new InvertedBoolConverter());
@@ -301,4 +314,20 @@ public partial class ArtistsPage : ContentPage
 
     private T GetStaticResource<T>(string key) =>
         (T)(Resources.TryGetValue(key, out var value) ? value : Application.Current!.Resources[key]);
+
+    private sealed class ArtistItemTemplate
+    {
+        internal ArtistsPage Root;
+
+        internal object LoadDataTemplate()
+        {
+            var artistView = new SelectableUserArtistListView();
+            artistView.SetDynamicResource(TemplatedView.ControlTemplateProperty, "ArtistListViewTemplate");
+            artistView.SetBinding(SelectableUserArtistListView.ArtistProperty, ".");
+            artistView.SetBinding(SelectableUserArtistListView.SelectedProperty, nameof(SelectableUserArtist.Selected));
+            artistView.SetBinding(SelectableUserArtistListView.NavigateCommandProperty, new Binding("BindingContext.NavigateToArtistCommand", source: Root));
+            artistView.SetBinding(SelectableUserArtistListView.SelectCommandProperty, new Binding("BindingContext.ItemSelectedCommand", source: Root));
+            return artistView;
+        }
+    }
 }

@@ -8,7 +8,6 @@ using valraNix.Helpers;
 using valraNix.Messages;
 using valraNix.Models;
 using valraNix.Services;
-using welviTec.Core.Extensions;
 using Mopups.Interfaces;
 
 namespace valraNix.ViewModels.Popups

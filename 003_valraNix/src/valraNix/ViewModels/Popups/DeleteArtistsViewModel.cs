@@ -7,7 +7,6 @@ using rennozo.Models.Resources;
 using valraNix.Helpers;
 using valraNix.Messages;
 using valraNix.Models;
-using valraNix.Pages;
 using valraNix.Services;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Storage;

@@ -1,15 +1,10 @@
 using CommunityToolkit.Mvvm.Input;
 
-using welviTec.Services.Global;
-using valraNix.Core;
 using valraNix.ViewModels.Popups;
-using welviTec.Services.Global.Helpers;
 
 using Microsoft.Maui.Controls;
 using rennozo.Models.Entities;
 
-using welviTec.Models.Entities.Identity;
-using valraNix.ViewModels.User;
 
 namespace valraNix.Views.Popups;
 
