@@ -219,6 +219,13 @@ public partial class DashboardViewModel : BaseViewModel
 			FreeTrialEnded = true;
 		}
 
+		if (SubscriptionPaused || FreeTrialEnded)
+		{
+			IsBusy = false;
+			await Shell.Current.GoToAsync(SubscriptionPaused ? "//SubscriptionPausedPage" : _mobileAuthService.AuthenticatedUser.HasSubscribed ? "//NoSubscriptionPage" : "//FreeTrialEndedPage");
+			return;
+		}
+
 		OnFreeTrial = _mobileAuthService.AuthenticatedUser.OnFreeTrial;
 
 		IsBusy = false;
