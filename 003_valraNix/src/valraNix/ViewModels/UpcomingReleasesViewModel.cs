@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
-using rennozo.Common.Extensions;
 using rennozo.Models.Collections;
 using rennozo.Models.Entities;
 using rennozo.Models.Pagination;
