@@ -322,9 +322,9 @@ namespace valraNix.ViewModels
             // Set up filter heading
             if (Playlist.Filters != null)
             {
-                ArtistFilterCount = Playlist.Filters.Where(w => w.PlaylistFilterType == PlaylistFilterTypes.Artist).Count();
-                LabelFilterCount = Playlist.Filters.Where(w => w.PlaylistFilterType == PlaylistFilterTypes.Label).Count();
-                GenreFilterCount = Playlist.Filters.Where(w => w.PlaylistFilterType == PlaylistFilterTypes.Genre).Count();
+                ArtistFilterCount = Playlist.Filters.Where(w => w.PlaylistFilterType == (int)PlaylistFilterTypes.Artist).Count();
+                LabelFilterCount = Playlist.Filters.Where(w => w.PlaylistFilterType == (int)PlaylistFilterTypes.Label).Count();
+                GenreFilterCount = Playlist.Filters.Where(w => w.PlaylistFilterType == (int)PlaylistFilterTypes.Genre).Count();
 
                 ArtistFilterHeading = ArtistFilterCount == 1 ? UIResources.PlaylistFilterArtist : UIResources.PlaylistFiltersArtist;
                 LabelFilterHeading = LabelFilterCount == 1 ? UIResources.PlaylistFilterLabelSearch : UIResources.PlaylistFiltersLabelSearch;
@@ -369,15 +369,15 @@ namespace valraNix.ViewModels
         {
             filter.Selected = !filter.Selected;
 
-            if (filter.PlaylistFilterType == PlaylistFilterTypes.Artist)
+            if (filter.PlaylistFilterType == (int)PlaylistFilterTypes.Artist)
             {
                 ArtistFiltersSelected = SelectableArtistFilters.Any(a => a.Selected);
             }
-            else if (filter.PlaylistFilterType == PlaylistFilterTypes.Label)
+            else if (filter.PlaylistFilterType == (int)PlaylistFilterTypes.Label)
             {
                 LabelFiltersSelected = SelectableLabelFilters.Any(a => a.Selected);
             }
-            else if (filter.PlaylistFilterType == PlaylistFilterTypes.Genre)
+            else if (filter.PlaylistFilterType == (int)PlaylistFilterTypes.Genre)
             {
                 GenreFiltersSelected = SelectableGenreFilters.Any(a => a.Selected);
             }

@@ -143,7 +143,7 @@ namespace valraNix.ViewModels.Popups
                                         SelectablePlaylistFilter playlistFilter = new(new PlaylistFilter()
                                         {
                                             PlaylistId = Playlist.PlaylistId,
-                                            PlaylistFilterType = PlaylistFilterTypes.Artist,
+                                            PlaylistFilterType = (int)PlaylistFilterTypes.Artist,
                                             FKId = artist.UserArtistId,
                                             ProviderArtistId = artist.ProviderArtistId,
                                             DateAdded = DateTime.UtcNow,
@@ -153,12 +153,12 @@ namespace valraNix.ViewModels.Popups
                                             Image = artist.Image
                                         };
 
-                                        if (Playlist.Filters.Any(a => a.PlaylistFilterType == PlaylistFilterTypes.Artist && a.FKId == artist.UserArtistId))
+                                        if (Playlist.Filters.Any(a => a.PlaylistFilterType == (int)PlaylistFilterTypes.Artist && a.FKId == artist.UserArtistId))
                                         {
                                             playlistFilter.Disabled = true;
                                             playlistFilter.DisabledMessage = UIResources.PlaylistFilterDisabledMessageThisPlaylist;
                                         }
-                                        else if (_allUserPlaylists.Any(a => a.Filters.Any(f => f.PlaylistFilterType == PlaylistFilterTypes.Artist && f.FKId == artist.UserArtistId) && a.PlaylistId != Playlist.PlaylistId))
+                                        else if (_allUserPlaylists.Any(a => a.Filters.Any(f => f.PlaylistFilterType == (int)PlaylistFilterTypes.Artist && f.FKId == artist.UserArtistId) && a.PlaylistId != Playlist.PlaylistId))
                                         {
                                             playlistFilter.Disabled = true;
                                             playlistFilter.DisabledMessage = UIResources.PlaylistFilterDisabledMessageAnotherPlaylist;
@@ -203,19 +203,19 @@ namespace valraNix.ViewModels.Popups
                                         SelectablePlaylistFilter playlistFilter = new(new PlaylistFilter()
                                         {
                                             PlaylistId = Playlist.PlaylistId,
-                                            PlaylistFilterType = PlaylistFilterTypes.Label,
+                                            PlaylistFilterType = (int)PlaylistFilterTypes.Label,
                                             FKId = label.UserLabelId,
                                             ProviderArtistId = string.Empty,
                                             DateAdded = DateTime.UtcNow,
                                             DisplayName = label.Name
                                         });
 
-                                        if (Playlist.Filters.Any(a => a.PlaylistFilterType == PlaylistFilterTypes.Label && a.FKId == label.UserLabelId))
+                                        if (Playlist.Filters.Any(a => a.PlaylistFilterType == (int)PlaylistFilterTypes.Label && a.FKId == label.UserLabelId))
                                         {
                                             playlistFilter.Disabled = true;
                                             playlistFilter.DisabledMessage = UIResources.PlaylistFilterDisabledMessageThisPlaylist;
                                         }
-                                        else if (_allUserPlaylists.Any(a => a.Filters.Any(f => f.PlaylistFilterType == PlaylistFilterTypes.Label && f.FKId == label.UserLabelId) && a.PlaylistId != Playlist.PlaylistId))
+                                        else if (_allUserPlaylists.Any(a => a.Filters.Any(f => f.PlaylistFilterType == (int)PlaylistFilterTypes.Label && f.FKId == label.UserLabelId) && a.PlaylistId != Playlist.PlaylistId))
                                         {
                                             playlistFilter.Disabled = true;
                                             playlistFilter.DisabledMessage = UIResources.PlaylistFilterDisabledMessageAnotherPlaylist;
@@ -292,7 +292,7 @@ namespace valraNix.ViewModels.Popups
                                         SelectablePlaylistFilter playlistFilter = new(new()
                                         {
                                             PlaylistId = Playlist.PlaylistId,
-                                            PlaylistFilterType = PlaylistFilterTypes.Genre,
+                                            PlaylistFilterType = (int)PlaylistFilterTypes.Genre,
                                             FKId = genre.GenreId,
                                             ProviderArtistId = string.Empty,
                                             DateAdded = DateTime.UtcNow,
@@ -412,7 +412,7 @@ namespace valraNix.ViewModels.Popups
                                 filters.Add(new()
                                 {
                                     PlaylistId = Playlist.PlaylistId,
-                                    PlaylistFilterType = PlaylistFilterTypes.Genre,
+                                    PlaylistFilterType = (int)PlaylistFilterTypes.Genre,
                                     FKId = genre.GenreId,
                                     ProviderArtistId = string.Empty,
                                     DateAdded = DateTime.UtcNow,
