@@ -3,6 +3,7 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using rennozo.Models.Artists;
 using rennozo.Models.Entities;
+using rennozo.Models.Enums;
 using rennozo.Models.Requests;
 using rennozo.Models.Resources;
 using valraNix.Helpers;
@@ -123,7 +124,7 @@ public partial class LabelDetailsViewModel : BaseViewModel
 
         WeakReferenceMessenger.Default.Register<LabelDetailsViewModel, PlaylistChangedMessage>(this, (r, m) =>
         {
-            if (m.PlaylistFilter.PlaylistFilterType == (int)FilterType.Label && m.PlaylistFilter.FKId == _label.UserLabelId)
+            if (m.PlaylistFilter.PlaylistFilterType == (int)PlaylistFilterTypes.Label && m.PlaylistFilter.FKId == _label.UserLabelId)
             {
                 MainThread.BeginInvokeOnMainThread(async () =>
                 {
@@ -297,7 +298,7 @@ public partial class LabelDetailsViewModel : BaseViewModel
     [RelayCommand]
     private async Task DisplayChangePlaylistAsync()
     {
-        var changePlaylistRequest = new ChangePlaylistRequest { PlaylistFilter = new PlaylistFilter { FKId = _label.UserLabelId, PlaylistFilterType = (int)FilterType.Label, DisplayName = _label.Name, NameMatchType = _label.NameMatchType }, CurrentPlaylist = _playlist };
+        var changePlaylistRequest = new ChangePlaylistRequest { PlaylistFilter = new PlaylistFilter { FKId = _label.UserLabelId, PlaylistFilterType = (int)PlaylistFilterTypes.Label, DisplayName = _label.Name, NameMatchType = _label.NameMatchType }, CurrentPlaylist = _playlist };
         await _popupNavigation.PushAsync(new ChangePlaylistPopup(new ChangePlaylistViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, changePlaylistRequest)));
     }
 

@@ -1,8 +1,6 @@
 using valraNix.Services;
 using Mopups.Interfaces;
 using Microsoft.Extensions.Configuration;
-using valraNix.Constants;
-using rennozo.Models.API;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.ComponentModel;
 using rennozo.Models.Entities;
@@ -38,7 +36,7 @@ namespace valraNix.ViewModels.Popups
             var labelToAdd = new UserLabel()
             {
                 Name = _labelName,
-                NameMatchType = rennozo.Models.Enums.LabelMatchType.Full,
+                NameMatchType = (int)rennozo.Models.Enums.LabelMatchType.Full,
                 Custom = false
             };
 

@@ -10,7 +10,7 @@ using valraNix.Helpers;
 using valraNix.Messages;
 using valraNix.Models;
 using valraNix.Services;
-using LabelMatchType = rennozo.Models.Enums.MatchType;
+using rennozo.Models.Enums;
 
 namespace valraNix.ViewModels.Popups
 {

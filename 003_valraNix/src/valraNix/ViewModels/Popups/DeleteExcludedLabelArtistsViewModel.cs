@@ -1,4 +1,3 @@
-using welviTec.Core.Models.Resources;
 using rennozo.Models.Entities;
 using rennozo.Models.Resources;
 using valraNix.Helpers;
@@ -41,7 +40,7 @@ namespace valraNix.ViewModels.Popups
             else
             {
                 _heading = UIResources.DeleteExcludedArtistsHeading;
-                _introText = string.Format(UIResources.DeleteExcludedArtistConfirmationText, _artists.Count);
+                _introText = string.Format(UIResources.DeleteExcludedArtistsConfirmationText, _artists.Count);
             }
         }
 

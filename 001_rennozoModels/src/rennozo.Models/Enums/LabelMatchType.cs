@@ -1,0 +1,3 @@
+namespace rennozo.Models.Enums;
+
+public enum LabelMatchType { Exact = 0, Partial = 1, Full = 0 }
