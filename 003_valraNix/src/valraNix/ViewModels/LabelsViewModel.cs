@@ -31,9 +31,11 @@ public partial class LabelsViewModel : BaseViewModel
         set
         {
             _searchTerm = value;
+            FilteredLabels = new ObservableCollection<UserLabel>(_userLabels.Where(w => w.Name.Contains(_searchTerm.Trim(), StringComparison.InvariantCultureIgnoreCase)));
         }
     }
     private string _searchTerm = string.Empty;
+    private List<UserLabel> _userLabels = new();
     [ObservableProperty]
     private ObservableCollection<LabelWithArtists> _labelsFromReleases = new();
     [ObservableProperty]
@@ -104,6 +106,7 @@ public partial class LabelsViewModel : BaseViewModel
             if (userLabels is not null)
             {
                 userLabels.ForEach(FilteredLabels.Add);
+                _userLabels = userLabels;
             }
 
             LabelsFromReleases = ClearCollection(LabelsFromReleases);
@@ -132,6 +135,7 @@ public partial class LabelsViewModel : BaseViewModel
         await Application.Current.Dispatcher.DispatchAsync(async () =>
         {
             LabelsData?.Remove(LabelsData.Where(w => w.UserLabelId == userLabelId).FirstOrDefault());
+            _userLabels.RemoveAll(w => w.UserLabelId == userLabelId);
             FilteredLabels.Remove(FilteredLabels.Where(w => w.UserLabelId == userLabelId).FirstOrDefault());
         });
     }

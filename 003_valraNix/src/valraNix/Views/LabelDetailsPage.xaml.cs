@@ -11,29 +11,17 @@ using valraNix.ViewModels;
 
 namespace valraNix.Views;
 
-[QueryProperty(nameof(UserLabelId), "userLabelId")]
-[QueryProperty(nameof(IsCreatingNew), "isCreatingNew")]
 public partial class LabelDetailsPage : ContentPage
 {
 	private ScrollView ScrollView = null!;
 	private Grid PageGrid = null!;
 	private DetailsHeaderView Header = null!;
 
-	public LabelDetailsPage()
+	public LabelDetailsPage(LabelDetailsViewModel viewModel)
 	{
 		InitializeComponent();
+		BindingContext = viewModel;
 	}
-	protected override void OnAppearing()
-	{
-		if (BindingContext is LabelDetailsViewModel viewModel)
-		{
-			viewModel.UserLabelId = UserLabelId;
-			viewModel.IsCreatingNew = IsCreatingNew;
-		}
-		base.OnAppearing();
-	}
-	public string UserLabelId { get; set; } = null!;
-	public bool IsCreatingNew { get; set; }
 
 	private void InitializeComponent()
 	{
@@ -302,6 +290,45 @@ public partial class LabelDetailsPage : ContentPage
 		rootGrid.Children.Add(connectivityMessageView);
 
 		Content = rootGrid;
+	}
+
+	// An excluded artist (SelectableUserLabelExcludeArtist) or a matching artist (SelectableSearchArtist): tapping selects it
+	private object LoadExcludedArtistTemplate() => CreateArtistItem("ExcludedArtistSelectedCommand");
+
+	private object LoadLabelArtistTemplate() => CreateArtistItem("LabelArtistSelectedCommand");
+
+	private Frame CreateArtistItem(string selectedCommand)
+	{
+		var frame = new Frame { Margin = new Thickness(0, 0, 0, 16) };
+		frame.Style = (Style)GetResource("notitem-frame");
+		frame.Triggers.Add(CreateDataTrigger(typeof(Frame), "Selected", "True", VisualElement.BackgroundColorProperty, GetResource("ItemSelectedBackground")));
+		var selectTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
+		selectTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext." + selectedCommand, source: this));
+		selectTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+		frame.GestureRecognizers.Add(selectTap);
+
+		var artistGrid = new Grid
+		{
+			ColumnDefinitions = { new ColumnDefinition(new GridLength(48)), new ColumnDefinition(GridLength.Star), new ColumnDefinition(new GridLength(20)) },
+			ColumnSpacing = 12
+		};
+
+		var artistImage = new Image { Aspect = Aspect.AspectFill, HeightRequest = 48, WidthRequest = 48 };
+		artistImage.SetBinding(Image.SourceProperty, "Image");
+		artistGrid.Children.Add(artistImage);
+
+		var artistName = new Label { FontFamily = "Figtree-SemiBold", FontSize = 16, VerticalOptions = LayoutOptions.Center };
+		Grid.SetColumn(artistName, 1);
+		artistName.SetBinding(Label.TextProperty, "Name");
+		artistGrid.Children.Add(artistName);
+
+		var selectedImage = new Image { HeightRequest = 20, Source = ImageSource.FromFile("selectedtick"), VerticalOptions = LayoutOptions.Center, WidthRequest = 20 };
+		Grid.SetColumn(selectedImage, 2);
+		selectedImage.SetBinding(IsVisibleProperty, "Selected");
+		artistGrid.Children.Add(selectedImage);
+
+		frame.Content = artistGrid;
+		return frame;
 	}
 
 	private object GetResource(string key)
