@@ -9,7 +9,6 @@ using rennozo.Models.Resources;
 using valraNix.Helpers;
 using valraNix.Messages;
 using valraNix.Models;
-using valraNix.Resources.Strings;
 using valraNix.Services;
 using valraNix.Views.Popups;
 using Mopups.Interfaces;
@@ -92,7 +91,8 @@ public partial class PlaylistFiltersViewModel : BaseViewModel
         LoadingDataFailed = false;
 
         IsBusy = true;
-        var listPlaylists = _mobileAuthService.AuthenticatedUser.Playlists.Where(w => w.PlaylistId == PlaylistId).FirstOrDefault();
+        var listPlaylists = _mobileAuthService.AuthenticatedUser.Playlists.Where(w => w.PlaylistId == PlaylistId).FirstOrDefault()
+            ?? await _mobileAPIService.GetPlaylistAsync(PlaylistId);
 
         Playlist = new PlaylistWithStatus(listPlaylists);
 

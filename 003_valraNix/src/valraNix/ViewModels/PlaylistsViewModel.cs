@@ -86,7 +86,7 @@ namespace valraNix.ViewModels
                     // coming back from browser, refresh playlists from API
                     await Task.Run(async () =>
                     {
-                        playlists = await _mobileAPIService.GetPlaylistsAsync();
+                        playlists = await _mobileAPIService.GetPlaylistsAsync(null);
                         if (playlists == null)
                         {
                             LoadingDataFailed = true;
@@ -228,7 +228,7 @@ namespace valraNix.ViewModels
         [RelayCommand]
         private async Task DisplayCreatePlaylistAsync()
         {
-            await _popupNavigation.PushAsync(new PlaylistFormPopup(new PlaylistFormViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation)), true);
+            await _popupNavigation.PushAsync(new PlaylistFormPopup(new PlaylistFormViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, null)), true);
         }
 
         [RelayCommand]

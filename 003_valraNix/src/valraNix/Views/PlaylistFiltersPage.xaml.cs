@@ -1,4 +1,3 @@
-using valraNix.Dialogs;
 using valraNix.Messages;
 using valraNix.ViewModels;
 using CommunityToolkit.Mvvm.Messaging;

@@ -85,7 +85,7 @@ namespace valraNix.ViewModels.Popups
 
             try
             {
-                _allUserPlaylists = await _mobileAPIService.GetPlaylistsAsync();
+                _allUserPlaylists = await _mobileAPIService.GetPlaylistsAsync(null);
             }
             catch (Exception ex)
             {

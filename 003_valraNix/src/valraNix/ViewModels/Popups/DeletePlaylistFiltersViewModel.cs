@@ -1,4 +1,3 @@
-using welviTec.Core.Models.Resources;
 using rennozo.Models.Entities;
 using rennozo.Models.Resources;
 using valraNix.Helpers;

@@ -1,4 +1,3 @@
-using welviTec.Core.Models.Resources;
 using rennozo.Models.Entities;
 using rennozo.Models.Resources;
 using valraNix.Helpers;
@@ -39,7 +38,8 @@ namespace valraNix.ViewModels.Popups
                 if (success)
                 {
                     var index = _mobileAuthService.AuthenticatedUser.Playlists.FindIndex(w => w.PlaylistId == Playlist.PlaylistId);
-                    _mobileAuthService.AuthenticatedUser.Playlists.RemoveAt(index);
+                    if (index >= 0)
+                        _mobileAuthService.AuthenticatedUser.Playlists.RemoveAt(index);
 
                     WeakReferenceMessenger.Default.Send(new PlaylistDeletedMessage
                     {
