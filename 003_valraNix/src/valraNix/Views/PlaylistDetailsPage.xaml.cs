@@ -1,5 +1,7 @@
 using CommunityToolkit.Maui.Behaviors;
 using CommunityToolkit.Maui.Converters;
+using rennozo.Models.Resources;
+using PlaylistTrack = rennozo.Models.Spotify.PlaylistTrack;
 using valraNix.ViewModels;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls;
@@ -8,11 +10,11 @@ namespace valraNix.Views;
 
 public class PlaylistDetailsPage : ContentPage
 {
-	public PlaylistDetailsPage()
+	public PlaylistDetailsPage(PlaylistDetailsViewModel viewModel)
 	{
 		InitializeComponent();
 		
-		BindingContext = MauiProgram.Services?.GetRequiredService<PlaylistDetailsViewModel>();
+		BindingContext = viewModel;
 	}
 
 	private void InitializeComponent()
@@ -21,11 +23,11 @@ public class PlaylistDetailsPage : ContentPage
 		appearingBehavior.SetBinding(EventToCommandBehavior.CommandProperty, nameof(PlaylistDetailsViewModel.LoadPlaylistDetailsCommand));
 		Behaviors.Add(appearingBehavior);
 
-		var backButton = new Button();
+		var backButton = new Button { ImageSource = "back" };
 		backButton.SetBinding(Button.CommandProperty, nameof(PlaylistDetailsViewModel.GoBackCommand));
 		backButton.SetBinding(IsEnabledProperty, nameof(PlaylistDetailsViewModel.IsNotBusy));
 
-		var menuButton = new Button();
+		var menuButton = new Button { ImageSource = "menu" };
 		menuButton.SetBinding(Button.CommandProperty, nameof(PlaylistDetailsViewModel.DisplayMenuCommand));
 		menuButton.SetBinding(IsEnabledProperty, nameof(PlaylistDetailsViewModel.IsNotBusy));
 
@@ -44,7 +46,7 @@ public class PlaylistDetailsPage : ContentPage
 		var nameLabel = new Label();
 		nameLabel.SetBinding(Label.TextProperty, nameof(PlaylistDetailsViewModel.PlaylistName));
 
-		var defaultInfo = new Label();
+		var defaultInfo = new Label { Text = UIResources.PlaylistDefault };
 		defaultInfo.SetBinding(IsVisibleProperty, nameof(PlaylistDetailsViewModel.PlaylistDefault));
 		var defaultInfoTap = new TapGestureRecognizer();
 		defaultInfoTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(PlaylistDetailsViewModel.DisplayDefaultInfoCommand));
@@ -64,15 +66,15 @@ public class PlaylistDetailsPage : ContentPage
 		imageTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(PlaylistDetailsViewModel.AnimatePlaylistImageCommand));
 		playlistImage.GestureRecognizers.Add(imageTap);
 
-		var recreateButton = new Button();
+		var recreateButton = new Button { ImageSource = "recreate" };
 		recreateButton.SetBinding(Button.CommandProperty, nameof(PlaylistDetailsViewModel.DisplayRecreatePlaylistCommand));
 		recreateButton.SetBinding(IsVisibleProperty, nameof(PlaylistDetailsViewModel.PlaylistDefault));
 
-		var deleteButton = new Button();
+		var deleteButton = new Button { ImageSource = "delete" };
 		deleteButton.SetBinding(IsVisibleProperty, nameof(PlaylistDetailsViewModel.PlaylistDefault), converter: new InvertedBoolConverter());
 		deleteButton.SetBinding(Button.CommandProperty, nameof(PlaylistDetailsViewModel.DisplayDeletePlaylistCommand));
 
-		var filtersHeader = new Label();
+		var filtersHeader = new Label { Text = UIResources.PlaylistFiltersHeading };
 		filtersHeader.SetBinding(IsVisibleProperty, nameof(PlaylistDetailsViewModel.DisplayFilters));
 
 		var artistFilter = CreateFilterRow(
@@ -95,6 +97,18 @@ public class PlaylistDetailsPage : ContentPage
 		tracksIndicator.SetBinding(ActivityIndicator.IsRunningProperty, nameof(PlaylistDetailsViewModel.TracksLoading));
 		tracksIndicator.SetBinding(IsVisibleProperty, nameof(PlaylistDetailsViewModel.TracksLoading));
 
+		var tracksHeading = new Label { Text = UIResources.PlaylistLatestTracksHeading };
+		var tracksList = new VerticalStackLayout();
+		BindableLayout.SetItemTemplate(tracksList, new DataTemplate(CreateTrackRow));
+		BindableLayout.SetEmptyView(tracksList, new Label { Text = UIResources.PlaylistLatestTracksNoItems });
+		tracksList.SetBinding(BindableLayout.ItemsSourceProperty, nameof(PlaylistDetailsViewModel.PlaylistTracks));
+		tracksList.SetBinding(IsVisibleProperty, nameof(PlaylistDetailsViewModel.TracksLoaded));
+
+		var loadMoreButton = new Button { Text = UIResources.LoadMore };
+		loadMoreButton.SetBinding(Button.CommandProperty, nameof(PlaylistDetailsViewModel.LoadMoreTracksCommand));
+		loadMoreButton.SetBinding(IsVisibleProperty, nameof(PlaylistDetailsViewModel.DisplayLoadMore));
+		loadMoreButton.SetBinding(IsEnabledProperty, nameof(PlaylistDetailsViewModel.IsNotLoadingMore));
+
 		Content = new ScrollView
 		{
 			Content = new VerticalStackLayout
@@ -111,7 +125,10 @@ public class PlaylistDetailsPage : ContentPage
 				artistFilter,
 				labelFilter,
 				genreFilter,
-				tracksIndicator
+				tracksIndicator,
+				tracksHeading,
+				tracksList,
+				loadMoreButton
 			}
 		};
 	}
@@ -140,6 +157,35 @@ public class PlaylistDetailsPage : ContentPage
 
 		row.Add(headingLabel, 0);
 		row.Add(countLabel, 1);
+		return row;
+	}
+
+	private static View CreateTrackRow()
+	{
+		var artwork = new Image { WidthRequest = 48, HeightRequest = 48 };
+		artwork.SetBinding(Image.SourceProperty, "Artwork.Url");
+
+		var details = new VerticalStackLayout();
+		foreach (var path in new[] { nameof(PlaylistTrack.TrackName), nameof(PlaylistTrack.Artists), nameof(PlaylistTrack.ReleaseName) })
+		{
+			var label = new Label();
+			label.SetBinding(Label.TextProperty, path);
+			details.Add(label);
+		}
+		var dateAdded = new Label();
+		dateAdded.SetBinding(Label.TextProperty, nameof(PlaylistTrack.DateAdded), stringFormat: "{0:d}");
+		details.Add(dateAdded);
+
+		var row = new Grid
+		{
+			ColumnDefinitions =
+			{
+				new ColumnDefinition(GridLength.Auto),
+				new ColumnDefinition(GridLength.Star)
+			}
+		};
+		row.Add(artwork, 0);
+		row.Add(details, 1);
 		return row;
 	}
 }
