@@ -32,6 +32,6 @@ namespace valraNix.Models
 		string disabledMessage = string.Empty;
 
 		// just a quicker way to be able to new things based on the PlaylistFilterType
-		public bool IsArtist => PlaylistFilterType == PlaylistFilterType.Artist;
+		public bool IsArtist => PlaylistFilterType == (int)rennozo.Models.Enums.PlaylistFilterTypes.Artist;
 	}
 }
