@@ -1,350 +1,302 @@
 using CommunityToolkit.Maui.Converters;
 using valraNix.Converters;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Controls.Shapes;
+using rennozo.Models.Resources;
+using valraNix.Controls;
 
 namespace valraNix.Resources.ControlTemplates;
-
-public partial class AppTemplatesDictionary
+public partial class AppTemplatesDictionary : ResourceDictionary
 {
-    private object LookupResource(string key)
-    {
-        if (TryGetValue(key, out var value))
-        {
-            return value;
-        }
-        if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-        {
-            return value;
-        }
-        return null;
-    }
+	public AppTemplatesDictionary()
+	{
+		IsEqualConverter isEqualConverter = new IsEqualConverter();
+        TextCaseConverter lowerCaseConverter = new TextCaseConverter { Type = TextCaseType.Lower };
+        DateToStringConverter dateToStringConverter = new DateToStringConverter();
+        IsSingularConverter isSingularConverter = new IsSingularConverter();
+        NumberOfTracksStringConverter numberOfTracksStringConverter = new NumberOfTracksStringConverter();
+        IsTodayConverter isTodayConverter = new IsTodayConverter();
 
-    private static TapGestureRecognizer CreateTapGesture(string commandPath)
-    {
-        var tap = new TapGestureRecognizer
-        {
-            NumberOfTapsRequired = 1
-        };
-        tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(commandPath));
-        tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("ReleaseListItem"));
-        return tap;
-    }
+        Add("DateToStringConverter", dateToStringConverter);
+        Add("IsSingularConverter", isSingularConverter);
+        Add("IsTodayConverter", isTodayConverter);
+        Add("NumberOfTracksStringConverter", numberOfTracksStringConverter);
+        Add("IsEqualConverter", isEqualConverter);
+        Add("LowerCaseConverter", lowerCaseConverter);
 
-    private Grid LoadReleaseListItemTemplate()
-    {
-        var grid = new Grid
-        {
-            Margin = new Thickness(0, 0, 0, 16),
-            ColumnDefinitions =
-            {
-                new ColumnDefinition(new GridLength(76)),
-                new ColumnDefinition(GridLength.Star)
-            },
-            ColumnSpacing = 16,
-            HeightRequest = 154,
-            RowDefinitions =
-            {
-                new RowDefinition(new GridLength(119)),
-                new RowDefinition(new GridLength(35))
-            },
-            RowSpacing = 0,
-            VerticalOptions = LayoutOptions.Start
-        };
-        grid.SetBinding(BindableObject.BindingContextProperty, new Binding(source: RelativeBindingSource.TemplatedParent));
-        grid.GestureRecognizers.Add(CreateTapGesture("NavigateCommand"));
+        Add("DataLoadFailedViewControlTemplate", new ControlTemplate(new DataLoadFailedViewTemplate { Root = this }.LoadDataTemplate));
+        Add("ConnectivityMessageViewControlTemplate", new ControlTemplate(new ConnectivityMessageViewTemplate { Root = this }.LoadDataTemplate));
+        Add("AppTabBarViewControlTemplate", new ControlTemplate(new AppTabBarViewTemplate { Root = this }.LoadDataTemplate));
+        Add("DetailsHeaderViewControlTemplate", new ControlTemplate(new DetailsHeaderViewTemplate { Root = this }.LoadDataTemplate));
+        Add("HeaderViewControlTemplate", new ControlTemplate(new HeaderViewTemplate { Root = this }.LoadDataTemplate));
+        Add("AppButtonViewControlTemplate", new ControlTemplate(new AppButtonViewTemplate { Root = this }.LoadDataTemplate));
+        Add("BlueAppButtonViewControlTemplate", new ControlTemplate(new BlueAppButtonViewTemplate { Root = this }.LoadDataTemplate));
+        Add("RadioButtonControlTemplate", new ControlTemplate(new RadioButtonTemplate { Root = this }.LoadDataTemplate));
+        Add("ReleaseListViewControlTemplate", new ControlTemplate(new ReleaseListViewTemplate { Root = this }.LoadDataTemplate));
+        Add("ReleaseListItemViewControlTemplate", new ControlTemplate(new ReleaseListItemViewTemplate { Root = this }.LoadDataTemplate));
+        Add("ArtistReleaseListViewControlTemplate", new ControlTemplate(new ArtistReleaseListViewTemplate { Root = this }.LoadDataTemplate));
+        Add("UpcomingReleaseListViewControlTemplate", new ControlTemplate(new UpcomingReleaseListViewTemplate { Root = this }.LoadDataTemplate));
+        Add("BasicUserArtistListViewControlTemplate", new ControlTemplate(new BasicUserArtistListViewTemplate { Root = this }.LoadDataTemplate));
+        Add("SelectableUserArtistListViewControlTemplate", new ControlTemplate(new SelectableUserArtistListViewTemplate { Root = this }.LoadDataTemplate));
+        Add("UserArtistListViewControlTemplate", new ControlTemplate(new UserArtistListViewTemplate { Root = this }.LoadDataTemplate));
+        Add("PlaylistStatusControlTemplate", new ControlTemplate(new PlaylistStatusTemplate { Root = this }.LoadDataTemplate));
+        Add("PlaylistStatusNotExistsOnlyControlTemplate", new ControlTemplate(new PlaylistStatusNotExistsOnlyTemplate { Root = this }.LoadDataTemplate));
 
-        var highlightBorder = new RoundRectangle
-        {
-            CornerRadius = new CornerRadius(8),
-            Fill = (Brush)LookupResource("BoxHighlightBorder"),
-            HeightRequest = 20,
-            HorizontalOptions = LayoutOptions.Fill
-        };
-        Grid.SetRow(highlightBorder, 0);
-        Grid.SetRowSpan(highlightBorder, 2);
-        Grid.SetColumn(highlightBorder, 0);
-        Grid.SetColumnSpan(highlightBorder, 2);
-        highlightBorder.SetBinding(VisualElement.IsVisibleProperty, new Binding("ReleaseListItem.DateSent", converter: new IsTodayConverter()));
-        grid.Children.Add(highlightBorder);
+        // Application-level templates: NetworkConnectivityHelper sets InternetConnTemplate to EmptyTemplate or OfflineTemplate,
+        // ArtistsViewModel sets ArtistListViewTemplate to one of the two artist list layouts
+        Add("EmptyTemplate", new ControlTemplate(() => new ContentView()));
+        Add("OfflineTemplate", this["ConnectivityMessageViewControlTemplate"]);
+        Add("InternetConnTemplate", this["EmptyTemplate"]);
+        Add("ArtistListViewTemplate", this["SelectableUserArtistListViewControlTemplate"]);
+	}
 
-        var backgroundRect = new RoundRectangle
-        {
-            Margin = new Thickness(0, 2, 0, 0),
-            CornerRadius = new CornerRadius(8),
-            Fill = (Brush)LookupResource("FrameBackground"),
-            HeightRequest = 146,
-            HorizontalOptions = LayoutOptions.Fill
-        };
-        Grid.SetRow(backgroundRect, 0);
-        Grid.SetRowSpan(backgroundRect, 2);
-        Grid.SetColumn(backgroundRect, 0);
-        Grid.SetColumnSpan(backgroundRect, 2);
+	// Every template part knows the dictionary that holds it; its static resource lookups search that dictionary first
+	private abstract class TemplatePart
+	{
+		internal AppTemplatesDictionary Root { get; set; }
 
-        DataTrigger notBackgroundTrigger = new DataTrigger(typeof(RoundRectangle))
-        {
-            Binding = new Binding("ReleaseListItem.DateSent", converter: new IsTodayConverter()),
-            Value = "False",
-            Setters =
-            {
-                new Setter { Property = View.MarginProperty, Value = new Thickness(0, 0, 0, 0) }
-            }
-        };
-        backgroundRect.Triggers.Add(notBackgroundTrigger);
+		protected object[] parentValues => new object[] { Root };
+	}
 
-        DataTrigger backgroundTrigger = new DataTrigger(typeof(RoundRectangle))
-        {
-            Binding = new Binding("ReleaseListItem.DateSent", converter: new IsTodayConverter()),
-            Value = "True",
-            Setters =
-            {
-                new Setter { Property = Shape.FillProperty, Value = LookupResource("BoxHighlightBackground") }
-            }
-        };
-        backgroundRect.Triggers.Add(backgroundTrigger);
-        grid.Children.Add(backgroundRect);
+	private sealed partial class BlueAppButtonViewTemplate : TemplatePart { }
 
-        var artworkFrame = new Frame
-        {
-            Margin = new Thickness(16, 16, 0, 0),
-            Padding = new Thickness(0),
-            BackgroundColor = Color.FromArgb("#4D5968"),
-            HeightRequest = 60,
-            VerticalOptions = LayoutOptions.Start,
-            WidthRequest = 60
-        };
-        Grid.SetRow(artworkFrame, 0);
-        Grid.SetColumn(artworkFrame, 0);
-        artworkFrame.GestureRecognizers.Add(CreateTapGesture("NavigateCommand"));
+	private sealed partial class AppTabBarViewTemplate : TemplatePart { }
 
-        var artworkImage = new Image
-        {
-            Margin = new Thickness(0, 0, 0, 0),
-            HeightRequest = 60,
-            WidthRequest = 60
-        };
-        artworkImage.SetBinding(Image.SourceProperty, new Binding("ReleaseListItem.Artwork"));
-        artworkFrame.Content = artworkImage;
-        grid.Children.Add(artworkFrame);
+	private sealed partial class UpcomingReleaseListViewTemplate : TemplatePart { }
 
-        var detailsStack = new VerticalStackLayout
-        {
-            Margin = new Thickness(0, 16, 0, 0),
-            Spacing = 0,
-            VerticalOptions = LayoutOptions.Start
-        };
-        Grid.SetRow(detailsStack, 0);
-        Grid.SetColumn(detailsStack, 1);
+	private sealed partial class SelectableUserArtistListViewTemplate : TemplatePart { }
 
-        var datesFrame = new Frame
-        {
-            Margin = new Thickness(0, 0, 0, 0),
-            HorizontalOptions = LayoutOptions.Start,
-            Style = (Style)LookupResource("itemtype-frame")
-        };
+	private sealed partial class PlaylistStatusTemplate : TemplatePart
+	{
+		readonly NameScope _scope0 = new NameScope(), _scope46 = new NameScope();
+	}
 
-        DataTrigger todayDateTrigger = new DataTrigger(typeof(Frame))
-        {
-            Binding = new Binding("ReleaseListItem.DateSent", converter: new IsTodayConverter()),
-            Value = "true",
-            Setters =
-            {
-                new Setter { Property = VisualElement.BackgroundColorProperty, Value = LookupResource("Copper") },
-                new Setter { Property = View.MarginProperty, Value = new Thickness(0, 0, 0, 8) }
-            }
-        };
-        datesFrame.Triggers.Add(todayDateTrigger);
+	private sealed partial class PlaylistStatusNotExistsOnlyTemplate : TemplatePart
+	{
+		readonly NameScope _scope0 = new NameScope(), _scope48 = new NameScope();
+	}
 
-        DataTrigger notTodayDateTrigger = new DataTrigger(typeof(Frame))
-        {
-            Binding = new Binding("ReleaseListItem.DateSent", converter: new IsTodayConverter()),
-            Value = "false",
-            Setters =
-            {
-                new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.Transparent },
-                new Setter { Property = Microsoft.Maui.Controls.Compatibility.Layout.PaddingProperty, Value = new Thickness(0, 0, 0, 0) },
-                new Setter { Property = View.MarginProperty, Value = new Thickness(0, 0, 0, 0) }
-            }
-        };
-        datesFrame.Triggers.Add(notTodayDateTrigger);
+	private sealed class AppButtonViewTemplate : TemplatePart
+	{
+		internal object LoadDataTemplate() => Root.LoadButtonTemplate();
+	}
 
-        var datesLabel = new Label
-        {
-            Style = (Style)LookupResource("date-normal")
-        };
-        datesLabel.SetBinding(Label.TextProperty, new Binding("ReleaseListItem.DateSent", converter: new DateToStringConverter()));
+	private sealed class ReleaseListViewTemplate : TemplatePart
+	{
+		internal object LoadDataTemplate() => Root.CreateReleaseListViewTemplateContent();
+	}
 
-        DataTrigger dateTodayStyleTrigger = new DataTrigger(typeof(Label))
-        {
-            Binding = new Binding("ReleaseListItem.DateSent", converter: new LabelDateToStyleConverter()),
-            Value = "date-today",
-            Setters =
-            {
-                new Setter { Property = VisualElement.StyleProperty, Value = LookupResource("date-today") }
-            }
-        };
-        datesLabel.Triggers.Add(dateTodayStyleTrigger);
+	private sealed class ReleaseListItemViewTemplate : TemplatePart
+	{
+		internal object LoadDataTemplate() => Root.LoadReleaseListItemTemplate();
+	}
 
-        DataTrigger dateRecentStyleTrigger = new DataTrigger(typeof(Label))
-        {
-            Binding = new Binding("ReleaseListItem.DateSent", converter: new LabelDateToStyleConverter()),
-            Value = "date-recent",
-            Setters =
-            {
-                new Setter { Property = VisualElement.StyleProperty, Value = LookupResource("date-recent") }
-            }
-        };
-        datesLabel.Triggers.Add(dateRecentStyleTrigger);
-        datesFrame.Content = datesLabel;
-        detailsStack.Children.Add(datesFrame);
+	private sealed class ArtistReleaseListViewTemplate : TemplatePart
+	{
+		internal object LoadDataTemplate() => Root.BuildReleaseNotificationCard();
+	}
 
-        var releaseTitleLabel = new Label
-        {
-            Margin = new Thickness(0, 0, 16, 0),
-            FontFamily = "Figtree-SemiBold",
-            FontSize = 16,
-            HeightRequest = 26,
-            LineBreakMode = LineBreakMode.TailTruncation,
-            TextColor = new Color(1, 1, 1, 1),
-            VerticalOptions = LayoutOptions.Start
-        };
-        releaseTitleLabel.SetBinding(Label.TextProperty, new Binding(path: "ReleaseListItem.Title"));
-        detailsStack.Children.Add(releaseTitleLabel);
+	private sealed class BasicUserArtistListViewTemplate : TemplatePart
+	{
+		internal object LoadDataTemplate() => Root.SelectableUserArtistDataTemplate.CreateContent();
+	}
 
-        var releaseArtistLabel = new Label
-        {
-            Margin = new Thickness(0, 0, 16, 0),
-            FontFamily = "Figtree-SemiBold",
-            FontSize = 14,
-            HeightRequest = 26,
-            LineBreakMode = LineBreakMode.TailTruncation
-        };
-        releaseArtistLabel.SetBinding(Label.TextProperty, new Binding(path: "ReleaseListItem.Artist"));
-        detailsStack.Children.Add(releaseArtistLabel);
+	private sealed class UserArtistListViewTemplate : TemplatePart
+	{
+		internal object LoadDataTemplate() => Root.LoadUserArtistListTemplate();
+	}
 
-        var releaseLabelLabel = new Label
-        {
-            Margin = new Thickness(0, 0, 16, 0),
-            FontSize = 10,
-            HeightRequest = 25,
-            LineBreakMode = LineBreakMode.TailTruncation
-        };
-        releaseLabelLabel.SetBinding(Label.TextProperty, new Binding(path: "ReleaseListItem.Label"));
-        releaseLabelLabel.TextColor = (Color)LookupResource("SubBlue");
-        detailsStack.Children.Add(releaseLabelLabel);
-        grid.Children.Add(detailsStack);
+	// Message and retry button shown when a page's data could not be loaded
+	private sealed class DataLoadFailedViewTemplate : TemplatePart
+	{
+		internal object LoadDataTemplate()
+		{
+			var layout = new VerticalStackLayout
+			{
+				Padding = new Thickness(16),
+				Spacing = 16,
+				VerticalOptions = LayoutOptions.Center
+			};
+			layout.SetBinding(BindableObject.BindingContextProperty, new Binding(".", source: RelativeBindingSource.TemplatedParent));
 
-        var itemPlayBtn = new Image
-        {
-            Margin = new Thickness(14),
-            HorizontalOptions = LayoutOptions.End,
-            Source = ImageSource.FromFile("spotify"),
-            Style = (Style)LookupResource("icon-vsmall"),
-            VerticalOptions = LayoutOptions.Start
-        };
-        Grid.SetRow(itemPlayBtn, 0);
-        Grid.SetColumn(itemPlayBtn, 1);
-        itemPlayBtn.GestureRecognizers.Add(CreateTapGesture("PlayOnSpotifyCommand"));
-        grid.Children.Add(itemPlayBtn);
+			var message = new Label
+			{
+				Style = (Style)Root.LookupResource("noitems-label"),
+				Text = UIResources.DataLoadFailedMessageError
+			};
+			message.Triggers.Add(new DataTrigger(typeof(Label))
+			{
+				Binding = new Binding("IsOffline"),
+				Value = "True",
+				Setters = { new Setter { Property = Label.TextProperty, Value = UIResources.DataLoadFailedMessageOffline } }
+			});
+			layout.Children.Add(message);
 
-        var badgesStack = new HorizontalStackLayout
-        {
-            Spacing = 4,
-            VerticalOptions = LayoutOptions.Start
-        };
-        Grid.SetRow(badgesStack, 1);
-        Grid.SetColumn(badgesStack, 1);
+			var retryButton = new AppButtonView
+			{
+				ButtonText = UIResources.DataLoadFailedRetry,
+				CentreText = true,
+				ControlTemplate = (ControlTemplate)Root.LookupResource("AppButtonViewControlTemplate"),
+				Enabled = true
+			};
+			retryButton.SetBinding(AppButtonView.ButtonCommandProperty, "RetryCommand");
+			layout.Children.Add(retryButton);
+			return layout;
+		}
+	}
 
-        var playlistTypeFrame = new Frame
-        {
-            HorizontalOptions = LayoutOptions.Start,
-            VerticalOptions = LayoutOptions.Center
-        };
-        playlistTypeFrame.SetBinding(VisualElement.IsVisibleProperty, new Binding(path: "ReleaseListItem.PlaylistId", converter: new IsNotNullConverter()));
+	// Banner shown at the foot of a page while the device is offline
+	private sealed class ConnectivityMessageViewTemplate : TemplatePart
+	{
+		internal object LoadDataTemplate()
+		{
+			return new Frame
+			{
+				Margin = new Thickness(16),
+				Style = (Style)Root.LookupResource("form-error-frame"),
+				Content = new Label
+				{
+					Style = (Style)Root.LookupResource("form-error"),
+					Text = UIResources.DataLoadFailedMessageOffline
+				}
+			};
+		}
+	}
 
-        DataTrigger playlistTypeFrame_DefaultPlaylistTrigger = new DataTrigger(typeof(Frame))
-        {
-            Binding = new Binding("ReleaseListItem.PlaylistDefault"),
-            Value = "True",
-            Setters =
-            {
-                new Setter { Property = VisualElement.StyleProperty, Value = LookupResource("itemtype-framepurple") }
-            }
-        };
-        playlistTypeFrame.Triggers.Add(playlistTypeFrame_DefaultPlaylistTrigger);
+	// Page heading with an optional icon on the right (Heading, Icon, IconCommand)
+	private sealed class HeaderViewTemplate : TemplatePart
+	{
+		internal object LoadDataTemplate()
+		{
+			var grid = new Grid
+			{
+				Margin = new Thickness(0, 24, 0, 16),
+				ColumnDefinitions =
+				{
+					new ColumnDefinition(GridLength.Star),
+					new ColumnDefinition(GridLength.Auto)
+				}
+			};
+			grid.SetBinding(BindableObject.BindingContextProperty, new Binding(".", source: RelativeBindingSource.TemplatedParent));
 
-        DataTrigger playlistTypeFrame_NoneDefaultPlaylistTrigger = new DataTrigger(typeof(Frame))
-        {
-            Binding = new Binding("ReleaseListItem.PlaylistDefault"),
-            Value = "False",
-            Setters =
-            {
-                new Setter { Property = VisualElement.StyleProperty, Value = LookupResource("itemtype-frameplaylist") }
-            }
-        };
-        playlistTypeFrame.Triggers.Add(playlistTypeFrame_NoneDefaultPlaylistTrigger);
+			var heading = new Label
+			{
+				Style = (Style)Root.LookupResource("heading-h1"),
+				VerticalOptions = LayoutOptions.Center
+			};
+			heading.SetBinding(Label.TextProperty, "Heading");
+			grid.Children.Add(heading);
 
-        var playlistLabel = new Label
-        {
-            LineBreakMode = LineBreakMode.TailTruncation,
-            Style = (Style)LookupResource("itemtype-label")
-        };
-        playlistLabel.SetBinding(Label.TextProperty, new Binding(path: "ReleaseListItem.PlaylistName", converter: new PlaylistNameTruncateConverter()));
-        playlistTypeFrame.Content = playlistLabel;
-        badgesStack.Children.Add(playlistTypeFrame);
+			var icon = new Image
+			{
+				Style = (Style)Root.LookupResource("icon"),
+				VerticalOptions = LayoutOptions.Center
+			};
+			Grid.SetColumn(icon, 1);
+			icon.SetBinding(Image.SourceProperty, "Icon");
+			icon.SetBinding(VisualElement.IsVisibleProperty, new Binding("Icon", converter: new IsStringNotNullOrEmptyConverter()));
+			var tap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
+			tap.SetBinding(TapGestureRecognizer.CommandProperty, "IconCommand");
+			icon.GestureRecognizers.Add(tap);
+			grid.Children.Add(icon);
+			return grid;
+		}
+	}
 
-        var itemTypeFrame = new Frame
-        {
-            HorizontalOptions = LayoutOptions.Start,
-            Style = (Style)LookupResource("itemtype-frameblue"),
-            VerticalOptions = LayoutOptions.Center
-        };
+	// Back button, heading and menu button of a details page (Heading, BackCommand, MenuCommand)
+	private sealed class DetailsHeaderViewTemplate : TemplatePart
+	{
+		internal object LoadDataTemplate()
+		{
+			var grid = new Grid
+			{
+				Margin = new Thickness(0, 24, 0, 0),
+				ColumnDefinitions =
+				{
+					new ColumnDefinition(GridLength.Auto),
+					new ColumnDefinition(GridLength.Star),
+					new ColumnDefinition(GridLength.Auto)
+				},
+				ColumnSpacing = 16
+			};
+			grid.SetBinding(BindableObject.BindingContextProperty, new Binding(".", source: RelativeBindingSource.TemplatedParent));
 
-        DataTrigger tf_TodayTrigger = new DataTrigger(typeof(Frame))
-        {
-            Binding = new Binding("ReleaseListItem.DateSent", converter: new IsTodayConverter()),
-            Value = "true",
-            Setters =
-            {
-                new Setter { Property = VisualElement.StyleProperty, Value = LookupResource("itemtype-framelighterblue") }
-            }
-        };
-        itemTypeFrame.Triggers.Add(tf_TodayTrigger);
+			grid.Children.Add(CreateIcon("back", "BackCommand", 0));
 
-        var itemTypeLabel = new Label
-        {
-            Style = (Style)LookupResource("itemtype-label")
-        };
-        itemTypeLabel.SetBinding(Label.TextProperty, new Binding("ReleaseListItem.ReleaseType"));
-        itemTypeFrame.Content = itemTypeLabel;
-        badgesStack.Children.Add(itemTypeFrame);
+			var heading = new Label
+			{
+				HorizontalTextAlignment = TextAlignment.Center,
+				LineBreakMode = LineBreakMode.TailTruncation,
+				Style = (Style)Root.LookupResource("heading-h2"),
+				VerticalOptions = LayoutOptions.Center
+			};
+			Grid.SetColumn(heading, 1);
+			heading.SetBinding(Label.TextProperty, "Heading");
+			grid.Children.Add(heading);
 
-        var numTracksFrame = new Frame
-        {
-            HorizontalOptions = LayoutOptions.Start,
-            Style = (Style)LookupResource("itemtype-frameblue"),
-            VerticalOptions = LayoutOptions.Center
-        };
+			var menu = CreateIcon("menu", "MenuCommand", 2);
+			menu.SetBinding(VisualElement.IsVisibleProperty, new Binding("MenuCommand", converter: new IsNotNullConverter()));
+			grid.Children.Add(menu);
+			return grid;
+		}
 
-        DataTrigger nt_TodayTrigger = new DataTrigger(typeof(Frame))
-        {
-            Binding = new Binding("ReleaseListItem.DateSent", converter: new IsTodayConverter()),
-            Value = "true",
-            Setters =
-            {
-                new Setter { Property = VisualElement.StyleProperty, Value = LookupResource("itemtype-framelighterblue") }
-            }
-        };
-        numTracksFrame.Triggers.Add(nt_TodayTrigger);
+		Image CreateIcon(string source, string commandPath, int column)
+		{
+			var icon = new Image
+			{
+				Source = ImageSource.FromFile(source),
+				Style = (Style)Root.LookupResource("icon"),
+				VerticalOptions = LayoutOptions.Center
+			};
+			Grid.SetColumn(icon, column);
+			var tap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
+			tap.SetBinding(TapGestureRecognizer.CommandProperty, commandPath);
+			icon.GestureRecognizers.Add(tap);
+			return icon;
+		}
+	}
 
-        var numTracksLabel = new Label
-        {
-            Style = (Style)LookupResource("itemtype-label")
-        };
-        numTracksLabel.SetBinding(Label.TextProperty, new Binding("ReleaseListItem.NumberOfTracks", converter: new NumberOfTracksStringConverter()));
-        numTracksFrame.Content = numTracksLabel;
-        badgesStack.Children.Add(numTracksFrame);
-        grid.Children.Add(badgesStack);
+	// Radio button drawn as a ring with a dot when checked, followed by its content
+	private sealed class RadioButtonTemplate : TemplatePart
+	{
+		internal object LoadDataTemplate()
+		{
+			var grid = new Grid
+			{
+				ColumnDefinitions =
+				{
+					new ColumnDefinition(GridLength.Auto),
+					new ColumnDefinition(GridLength.Star)
+				},
+				ColumnSpacing = 8
+			};
 
-        return grid;
-    }
+			var ring = new Ellipse
+			{
+				HeightRequest = 20,
+				Stroke = (Color)Root.LookupResource("SubBlue"),
+				StrokeThickness = 2,
+				VerticalOptions = LayoutOptions.Center,
+				WidthRequest = 20
+			};
+			grid.Children.Add(ring);
+
+			var dot = new Ellipse
+			{
+				Fill = (Color)Root.LookupResource("Primary"),
+				HeightRequest = 10,
+				HorizontalOptions = LayoutOptions.Center,
+				VerticalOptions = LayoutOptions.Center,
+				WidthRequest = 10
+			};
+			dot.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsChecked", source: RelativeBindingSource.TemplatedParent));
+			grid.Children.Add(dot);
+
+			var content = new ContentPresenter { VerticalOptions = LayoutOptions.Center };
+			Grid.SetColumn(content, 1);
+			grid.Children.Add(content);
+			return grid;
+		}
+	}
 }
