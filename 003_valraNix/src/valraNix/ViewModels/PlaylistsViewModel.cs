@@ -86,7 +86,7 @@ namespace valraNix.ViewModels
                     // coming back from browser, refresh playlists from API
                     await Task.Run(async () =>
                     {
-                        playlists = await _mobileAPIService.GetPlaylistsAsync(null);
+                        playlists = await _mobileAPIService.GetPlaylistsAsync();
                         if (playlists == null)
                         {
                             LoadingDataFailed = true;

@@ -85,7 +85,7 @@ namespace valraNix.ViewModels.Popups
 
             try
             {
-                _allUserPlaylists = await _mobileAPIService.GetPlaylistsAsync(null);
+                _allUserPlaylists = await _mobileAPIService.GetPlaylistsAsync();
             }
             catch (Exception ex)
             {

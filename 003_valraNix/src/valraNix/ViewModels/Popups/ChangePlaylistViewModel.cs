@@ -114,7 +114,7 @@ public partial class ChangePlaylistViewModel : BaseViewModel
 
         try
         {
-            var playlists = await _mobileAPIService.GetPlaylistsAsync(null);
+            var playlists = await _mobileAPIService.GetPlaylistsAsync();
 
             if (playlists != null)
             {
