@@ -222,54 +222,64 @@ public partial class AddPlaylistFilterPopup : PopupPage
     }
 
 	/// <summary>
+	/// Creates a result's border, coloured when selected and tapped with the given command, and its grid.
+	/// </summary>
+	private (Border, Grid) CreateResultFrame(string selectedCommand)
+	{
+		var resultBorder = new Border
+		{
+			Margin = new Thickness(0, 0, 0, 16)
+		};
+
+		var selectedTrigger = new DataTrigger(typeof(Border))
+		{
+			Binding = new Binding("Selected"),
+			Value = true
+		};
+		selectedTrigger.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = FindResource("ItemSelectedBackground") });
+		resultBorder.Triggers.Add(selectedTrigger);
+
+		var notSelectedTrigger = new DataTrigger(typeof(Border))
+		{
+			Binding = new Binding("Selected"),
+			Value = false
+		};
+		notSelectedTrigger.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromArgb("#3c4755") });
+		resultBorder.Triggers.Add(notSelectedTrigger);
+
+		var tapGesture = new TapGestureRecognizer
+		{
+			NumberOfTapsRequired = 1
+		};
+		tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(
+			selectedCommand,
+			source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(AddPlaylistFilterViewModel))));
+		tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+		resultBorder.GestureRecognizers.Add(tapGesture);
+
+		var grid = new Grid
+		{
+			ColumnDefinitions =
+			{
+				new ColumnDefinition(GridLength.Auto),
+				new ColumnDefinition(GridLength.Star),
+				new ColumnDefinition(new GridLength(20))
+			},
+			ColumnSpacing = 12,
+			RowSpacing = 0
+		};
+
+		return (resultBorder, grid);
+	}
+
+	/// <summary>
 	/// Creates the template for a selectable artist search result.
 	/// </summary>
 	private DataTemplate CreateGenreArtistResultTemplate()
 	{
 		return new DataTemplate(() =>
 		{
-			var resultBorder = new Border
-			{
-				Margin = new Thickness(0, 0, 0, 16)
-			};
-
-			var selectedTrigger = new DataTrigger(typeof(Border))
-			{
-				Binding = new Binding("Selected"),
-				Value = true
-			};
-			selectedTrigger.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = FindResource("ItemSelectedBackground") });
-			resultBorder.Triggers.Add(selectedTrigger);
-
-			var notSelectedTrigger = new DataTrigger(typeof(Border))
-			{
-				Binding = new Binding("Selected"),
-				Value = false
-			};
-			notSelectedTrigger.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromArgb("#3c4755") });
-			resultBorder.Triggers.Add(notSelectedTrigger);
-
-			var tapGesture = new TapGestureRecognizer
-			{
-				NumberOfTapsRequired = 1
-			};
-			tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(
-				"GenreArtistResultSelectedCommand",
-				source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(AddPlaylistFilterViewModel))));
-			tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
-			resultBorder.GestureRecognizers.Add(tapGesture);
-
-			var grid = new Grid
-			{
-				ColumnDefinitions =
-				{
-					new ColumnDefinition(GridLength.Auto),
-					new ColumnDefinition(GridLength.Star),
-					new ColumnDefinition(new GridLength(20))
-				},
-				ColumnSpacing = 12,
-				RowSpacing = 0
-			};
+			var (resultBorder, grid) = CreateResultFrame("GenreArtistResultSelectedCommand");
 
 			var imageFrame = new Border
 			{
@@ -386,48 +396,7 @@ public partial class AddPlaylistFilterPopup : PopupPage
 	{
 		return new DataTemplate(() =>
 		{
-			var resultBorder = new Border
-			{
-				Margin = new Thickness(0, 0, 0, 16)
-			};
-
-			var selectedTrigger = new DataTrigger(typeof(Border))
-			{
-				Binding = new Binding("Selected"),
-				Value = true
-			};
-			selectedTrigger.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = FindResource("ItemSelectedBackground") });
-			resultBorder.Triggers.Add(selectedTrigger);
-
-			var notSelectedTrigger = new DataTrigger(typeof(Border))
-			{
-				Binding = new Binding("Selected"),
-				Value = false
-			};
-			notSelectedTrigger.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromArgb("#3c4755") });
-			resultBorder.Triggers.Add(notSelectedTrigger);
-
-			var tapGesture = new TapGestureRecognizer
-			{
-				NumberOfTapsRequired = 1
-			};
-			tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(
-				"ResultSelectedCommand",
-				source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(AddPlaylistFilterViewModel))));
-			tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
-			resultBorder.GestureRecognizers.Add(tapGesture);
-
-			var grid = new Grid
-			{
-				ColumnDefinitions =
-				{
-					new ColumnDefinition(GridLength.Auto),
-					new ColumnDefinition(GridLength.Star),
-					new ColumnDefinition(new GridLength(20))
-				},
-				ColumnSpacing = 12,
-				RowSpacing = 0
-			};
+			var (resultBorder, grid) = CreateResultFrame("ResultSelectedCommand");
 
 			// Artist filters show the artist's image
 			var imageFrame = new Border
