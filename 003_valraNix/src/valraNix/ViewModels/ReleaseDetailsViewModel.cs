@@ -26,7 +26,7 @@ public partial class ReleaseDetailsViewModel : BaseViewModel
     private int _releaseId;
 
     [ObservableProperty]
-    private DateTime? _dateSent;
+    private DateTime _dateSent;
 
     [ObservableProperty]
     private Playlist _playlist;
@@ -60,6 +60,8 @@ public partial class ReleaseDetailsViewModel : BaseViewModel
     public ReleaseDetailsViewModel(MobileAuthService mobileAuthService, MobileAPIService mobileAPIService, IPopupNavigation popupNavigation)
         : base(mobileAuthService, mobileAPIService, popupNavigation)
     {
+        IsBusy = true;
+
         WeakReferenceMessenger.Default.Register<ConnectivityReturnedMessage>(this, async (r, m) =>
         {
             if (LoadingDataFailed)
