@@ -72,10 +72,15 @@ public static class PlaylistRoutes
         app.MapPost("api/playlists/{playlistId:int}/update", async (int playlistId, HttpContext context) =>
         {
             var update = await context.Request.ReadAsync<Playlist>();
-            var playlist = Find(context.Music(), playlistId);
+            var music = context.Music();
+            var playlist = Find(music, playlistId);
             if (playlist == null || string.IsNullOrWhiteSpace(update?.Name))
             {
                 return Results.NotFound();
+            }
+            if (update.Default)
+            {
+                music.Playlists.ForEach(fe => fe.Default = fe == playlist);
             }
             playlist.Name = update.Name;
             playlist.Description = update.Description;

@@ -80,6 +80,7 @@ namespace valraNix.ViewModels
                 {
                     // if app comes from unauthorized(playlist select), we already have data from database
                     playlists = PlaylistsData;
+                    PlaylistsData = null;
                 }
                 else
                 {

@@ -127,7 +127,8 @@ public partial class PlaylistFormViewModel : BaseViewModel
                     Hidden = false,
                     DeleteFlag = false,
                     Default = PlaylistDefault,
-                    ProviderPlaylistId = _playlist.ProviderPlaylistId
+                    ProviderPlaylistId = _playlist.ProviderPlaylistId,
+                    Filters = _playlist.Filters
                 };
 
                 playlistResult = await _mobileAPIService.UpdatePlaylistAsync(updatedPlaylist);
