@@ -249,8 +249,8 @@ namespace valraNix.ViewModels
         {
             IsBusy = true;
 
-            // Remove API token from secure storage
-            SecureStorage.Default.Remove("apitoken");   
+            // Remove API token from secure storage and the signed-in user
+            _mobileAuthService.Logout();
 
             IsBusy = false;
 

@@ -1,4 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
+using rennozo.Models.Helpers;
+using valraNix.Services;
 
 namespace valraNix.ViewModels
 {
@@ -7,7 +9,7 @@ namespace valraNix.ViewModels
         [RelayCommand]
         private async Task Logout()
         {
-            SecureStorage.Default.Remove("apitoken");
+            ServiceHelper.GetService<MobileAuthService>().Logout();
             await Shell.Current.GoToAsync("//LoginPage");
         }
     }

@@ -206,6 +206,8 @@ public partial class DashboardViewModel : BaseViewModel
             });
         }
 
+		SubscriptionPaused = SubscriptionOverdue = FreeTrialEnded = false;
+
 		if (_mobileAuthService.AuthenticatedUser.SubscriptionPaused)
 		{
 			SubscriptionPaused = true;
