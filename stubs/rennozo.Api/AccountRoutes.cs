@@ -1,5 +1,6 @@
 // Stand-in for the rennozo API server, which is not in this repository: sign-in, tokens, users, feedback and billing routes.
 using System.ComponentModel.DataAnnotations;
+using System.Net;
 using System.Security.Cryptography;
 using rennozo.Models.Authentication;
 using rennozo.Models.Billing;
@@ -15,14 +16,8 @@ public static class AccountRoutes
 {
     public static void Map(WebApplication app)
     {
-        // Plain stand-in for the Spotify sign-in: creates a user and hands the app its sign-in token.
-        app.MapGet("api/Account/Login", (string redirecturi, Store store) =>
-        {
-            var user = store.CreateUser();
-            user.SignInToken = Guid.NewGuid().ToString("N");
-            var query = "signintoken=" + user.SignInToken + (string.IsNullOrEmpty(user.Email) ? "&requestemail=true" : "");
-            return Results.Redirect(redirecturi + (redirecturi.Contains('?') ? "&" : "?") + query);
-        });
+        app.MapGet("api/Account/Login", SignIn);
+        app.MapGet("api/Account/Register", SignIn);
 
         app.MapPost("api/token/", (HttpContext context, Store store, Tokens tokens) =>
         {
@@ -62,6 +57,22 @@ public static class AccountRoutes
             store.Feedback.Enqueue(new StandInFeedback(context.UserId(), feedback));
             return Results.Ok();
         });
+    }
+
+    // Plain stand-in for the Spotify sign-in and sign-up: asks for the Spotify user name, then signs in the user of that name,
+    // made when the name is new, and hands the app its sign-in token.
+    static IResult SignIn(HttpRequest request, string redirecturi, string? username, Store store)
+    {
+        if (string.IsNullOrWhiteSpace(username))
+        {
+            var fields = string.Concat(request.Query.Where(w => w.Key != "username")
+                .Select(s => $"<input type=\"hidden\" name=\"{WebUtility.HtmlEncode(s.Key)}\" value=\"{WebUtility.HtmlEncode(s.Value)}\">"));
+            return Results.Content($"<form method=\"get\">{fields}<label>Spotify user name <input name=\"username\" autofocus></label> <button>Sign in</button></form>", "text/html");
+        }
+        var user = store.UserNamed(username.Trim());
+        user.SignInToken = Guid.NewGuid().ToString("N");
+        var query = "signintoken=" + user.SignInToken + (string.IsNullOrEmpty(user.Email) ? "&requestemail=true" : "");
+        return Results.Redirect(redirecturi + (redirecturi.Contains('?') ? "&" : "?") + query);
     }
 
     static void MapUsers(WebApplication app)
@@ -130,19 +141,20 @@ public static class AccountRoutes
             return StandIn.Json(new { NewFreeTrialCreated = false, user.V1User });
         });
 
-        // Open route: checks that the address is free and gives the verification code it would mail.
-        app.MapPost("api/users/validateemailaddress", async (HttpRequest request, Store store) =>
+        // Open route: checks that the address is free and gives the verification code it would mail; the stand-in prints it instead.
+        app.MapPost("api/users/validateemailaddress", async (HttpRequest request, Store store, ILoggerFactory loggers) =>
         {
             var validateRequest = await request.ReadAsync<ValidateEmailAddressRequest>();
             if (!RegexUtilities.IsValidEmail(validateRequest?.Email) || store.EmailInUse(validateRequest.Email))
             {
                 return StandIn.Json(new ApiResponse { Error = true, Message = "This email address is invalid or already used." }, StatusCodes.Status400BadRequest);
             }
-            return StandIn.Json(new ApiResponse
+            var code = validateRequest.SendVerificationCode ? RandomNumberGenerator.GetInt32(1000000).ToString("D6") : null;
+            if (code != null)
             {
-                Success = true,
-                Content = validateRequest.SendVerificationCode ? RandomNumberGenerator.GetInt32(1000000).ToString("D6") : null
-            });
+                loggers.CreateLogger("rennozo.Api.Mail").LogInformation("Verification code for {Email}: {Code}", validateRequest.Email, code);
+            }
+            return StandIn.Json(new ApiResponse { Success = true, Content = code });
         });
 
         app.MapPut("api/users/freetrial", () => Results.StatusCode(StatusCodes.Status403Forbidden));

@@ -7,7 +7,7 @@ namespace rennozo.Api;
 public static class StandIn
 {
     // Routes that answer without a bearer token.
-    static readonly string[] OpenPaths = { "/api/account/login", "/api/token", "/api/share/", "/api/website/", "/api/users/validateemailaddress" };
+    static readonly string[] OpenPaths = { "/api/account/login", "/api/account/register", "/api/token", "/api/share/", "/api/website/", "/api/users/validateemailaddress" };
 
     public static WebApplication Build(string[] args)
     {

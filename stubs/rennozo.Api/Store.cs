@@ -11,12 +11,20 @@ public partial class Store
     public ConcurrentQueue<StandInFeedback> Feedback { get; } = new();
     public ConcurrentDictionary<string, StandInDeletionRequest> DeletionRequests { get; } = new();
 
-    public StandInUser CreateUser()
+    /// <summary>The user of that Spotify user name, made when the name is new.</summary>
+    public StandInUser UserNamed(string userName)
     {
-        var id = Guid.NewGuid().ToString();
-        var user = new StandInUser { Id = id, UserName = "user-" + id.Substring(0, 8) };
-        Users[id] = user;
-        return user;
+        lock (Users)
+        {
+            var user = Users.Values.FirstOrDefault(f => f.UserName == userName);
+            if (user == null)
+            {
+                var id = Guid.NewGuid().ToString();
+                user = new StandInUser { Id = id, UserName = userName };
+                Users[id] = user;
+            }
+            return user;
+        }
     }
 
     public StandInUser User(string id) => id != null && Users.TryGetValue(id, out var user) ? user : null;
@@ -45,7 +53,8 @@ public partial class StandInUser
     // Unpaid, with an ended trial: only a test's own call on the store may change these.
     public bool OnFreeTrial { get; set; }
     public bool FreeTrialEnded { get; set; } = true;
-    public DateTime? FreeTrialEndDate { get; set; }
+    // The trial ended the day before the sign-up.
+    public DateTime? FreeTrialEndDate { get; set; } = DateTime.UtcNow.AddDays(-1);
     public bool HasSubscribed { get; set; }
     public bool Subscribed { get; set; }
     public string SubscriptionStatus { get; set; } = "";

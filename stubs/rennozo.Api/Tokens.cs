@@ -48,7 +48,7 @@ public class Tokens
             new("CultureInfo", user.CultureInfo ?? ""),
             new("TimeZone", user.TimeZone ?? ""),
         };
-        var token = new JwtSecurityToken(claims: claims, notBefore: DateTime.UtcNow.AddSeconds(-1), expires: expiration,
+        var token = new JwtSecurityToken(claims: claims, notBefore: DateTime.UtcNow.AddMinutes(-5), expires: expiration,
             signingCredentials: new SigningCredentials(_key, SecurityAlgorithms.HmacSha256));
         return new APIToken { AccessToken = _handler.WriteToken(token), RefreshToken = user.RefreshToken, Expiration = expiration };
     }

@@ -56,7 +56,7 @@ public class AccountTests
         Assert.False(await session.Api.IsUserSetUpInProgressAsync());
         Assert.Equal(EmailOf(session), account.Email);
         Assert.False(account.Subscribed);
-        Assert.Null(account.FreeTrial);
+        Assert.True(account.FreeTrial.Ended && account.FreeTrial.End < DateTime.UtcNow);
         await session.Auth.GetNewUserAccessTokenAsync(true);
         Assert.Equal("False", session.Identity.FindFirst("RequestEmail").Value);
         Assert.Equal("False", session.Identity.FindFirst("OnFreeTrial").Value);

@@ -1,4 +1,5 @@
 using System.Security.Claims;
+using rennozo.Models.Artists;
 using Xunit;
 
 namespace rennozo.Tests;
@@ -22,5 +23,32 @@ public class SignInTests
         Assert.Equal("False", session.Identity.FindFirst("OnFreeTrial").Value);
         Assert.Equal("True", session.Identity.FindFirst("FreeTrialEnded").Value);
         Assert.Equal("True", session.Identity.FindFirst("RequestEmail").Value);
+    }
+
+    [Fact]
+    public async Task SigningInAgainByName_GivesTheSameUserAndTheirArtists_AndANewNameANewUser()
+    {
+        var first = await _standIn.SignInAsync("returning-listener");
+        await first.Api.AddArtist(new SearchArtist { ProviderArtistId = Music.VelvetHarbour });
+
+        var again = await _standIn.SignInAsync("returning-listener");
+        var other = await _standIn.SignInAsync("another-listener");
+
+        string userId(Session session) => _standIn.Tokens.ValidateAccessToken(session.Identity.FindFirst("AccessToken").Value).FindFirst(ClaimTypes.NameIdentifier).Value;
+        Assert.Equal(userId(first), userId(again));
+        Assert.Equal(Music.VelvetHarbour, Assert.Single(await again.Api.GetActiveUserArtists()).ProviderArtistId);
+        Assert.NotEqual(userId(first), userId(other));
+        Assert.Empty(await other.Api.GetActiveUserArtists());
+    }
+
+    [Fact]
+    public async Task SignUp_WithoutAName_AsksForItInAFormThatKeepsTheRedirect()
+    {
+        using var http = new HttpClient { BaseAddress = new Uri(_standIn.BaseAddress) };
+
+        var form = await http.GetStringAsync("api/Account/Register?provider=Spotify&redirecturi=rennozo://login/authenticated");
+
+        Assert.Contains("<input name=\"username\"", form);
+        Assert.Contains("name=\"redirecturi\" value=\"rennozo://login/authenticated\"", form);
     }
 }

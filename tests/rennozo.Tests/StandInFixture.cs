@@ -39,11 +39,12 @@ public class StandInFixture : IAsyncLifetime
 
     public async Task DisposeAsync() => await App.DisposeAsync();
 
-    /// <summary>Signs a new user in as the web client does: sign-in token, API token, claims, then the API client.</summary>
-    public async Task<Session> SignInAsync()
+    /// <summary>Signs the user of that Spotify name (a new user when none is given) in as the web client does: sign-in token, API token, claims, then the API client.</summary>
+    public async Task<Session> SignInAsync(string userName = null)
     {
         using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new Uri(BaseAddress) };
-        var login = await http.GetAsync("api/Account/Login?provider=Spotify&responsetype=token&clientid=valraNix&redirecturi=rennozo://login/authenticated");
+        userName ??= "tester-" + Guid.NewGuid().ToString("N").Substring(0, 12);
+        var login = await http.GetAsync("api/Account/Login?provider=Spotify&responsetype=token&clientid=valraNix&redirecturi=rennozo://login/authenticated&username=" + Uri.EscapeDataString(userName));
         var query = HttpUtility.ParseQueryString(login.Headers.Location.Query);
 
         var identity = new ClaimsIdentity("stand-in");
