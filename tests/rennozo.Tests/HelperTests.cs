@@ -42,6 +42,7 @@ public class HelperTests
         Assert.Equal(10, page.Paging.TotalNumberOfRecords);
         Assert.True(page.Paging.PreviousPage);
         Assert.True(page.Paging.NextPage);
+        Assert.False((await PagingHelper<int>.ApplyPagingAsync(new PagingRequest { Page = 3, PageSize = 4 }, records)).Paging.NextPage);
     }
 
     [Fact]

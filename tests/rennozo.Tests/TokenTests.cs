@@ -1,4 +1,5 @@
 using Microsoft.Extensions.Caching.Memory;
+using rennozo.Models.Entities;
 using rennozo.Models.Exceptions;
 using Xunit;
 
@@ -35,16 +36,15 @@ public class TokenTests
 
         var accessToken = await session.Auth.GetNewUserAccessTokenAsync(false);
 
-        Assert.Equal(accessToken, await session.Auth.GetUserAccessToken());
+        Assert.Equal(accessToken, session.Cache.Get(session.User.UserName + "-accesstoken"));
         Assert.Equal(refreshToken, Claim(session, "RefreshToken"));
         Assert.Equal(refreshToken, session.User.RefreshToken);
         Assert.NotNull(await session.Auth.GetAPITokenFromRefreshToken(refreshToken, false));
     }
 
-    [Fact]
-    public async Task ExpiredAccessToken_IsRenewedOnceThroughTheRefreshToken_AndTheCallSucceeds()
+    /// <summary>Caches an access token of the user that expired half a second before it was made.</summary>
+    string ExpireAccessToken(Session session)
     {
-        var session = await _standIn.SignInAsync();
         var lifetime = _standIn.Tokens.AccessTokenLifetime;
         string expired;
         try
@@ -57,12 +57,30 @@ public class TokenTests
         {
             _standIn.Tokens.AccessTokenLifetime = lifetime;
         }
-        session.Cache.Set(session.User.UserName + "-accesstoken", expired);
+        return session.Cache.Set(session.User.UserName + "-accesstoken", expired);
+    }
+
+    [Fact]
+    public async Task ExpiredAccessToken_IsRenewedOnceThroughTheRefreshToken_AndTheCallSucceeds()
+    {
+        var session = await _standIn.SignInAsync();
+        var expired = ExpireAccessToken(session);
 
         var account = await session.Api.GetUserAccount();
 
         Assert.NotNull(account);
         Assert.NotEqual(expired, await session.Auth.GetUserAccessToken());
+    }
+
+    [Fact]
+    public async Task ExpiredAccessToken_OnACallWithABody_IsRenewed_AndTheBodyIsSentAgain()
+    {
+        var session = await _standIn.SignInAsync();
+        ExpireAccessToken(session);
+
+        Assert.NotNull(await session.Api.UpdateUserConfig(new UserConfig { TimeZone = "UTC" }));
+
+        Assert.Equal("UTC", (await session.Api.GetUserConfig()).TimeZone);
     }
 
     [Fact]
