@@ -141,7 +141,7 @@ public static class AccountRoutes
             return StandIn.Json(new { NewFreeTrialCreated = false, user.V1User });
         });
 
-        // Open route: checks that the address is free and gives the verification code it would mail; the stand-in prints it instead.
+        // Open route: checks that the address is free, mails it a verification code (the stand-in prints it instead) and keeps the code, or checks a code entered for it.
         app.MapPost("api/users/validateemailaddress", async (HttpRequest request, Store store, ILoggerFactory loggers) =>
         {
             var validateRequest = await request.ReadAsync<ValidateEmailAddressRequest>();
@@ -149,12 +149,19 @@ public static class AccountRoutes
             {
                 return StandIn.Json(new ApiResponse { Error = true, Message = "This email address is invalid or already used." }, StatusCodes.Status400BadRequest);
             }
+            if (validateRequest.VerificationCode != null)
+            {
+                return store.VerificationCodes.TryGetValue(validateRequest.Email.ToLower(), out var sent) && sent == validateRequest.VerificationCode
+                    ? StandIn.Json(new ApiResponse { Success = true })
+                    : StandIn.Json(new ApiResponse { Error = true, Message = "This verification code is incorrect." }, StatusCodes.Status400BadRequest);
+            }
             var code = validateRequest.SendVerificationCode ? RandomNumberGenerator.GetInt32(1000000).ToString("D6") : null;
             if (code != null)
             {
+                store.VerificationCodes[validateRequest.Email.ToLower()] = code;
                 loggers.CreateLogger("rennozo.Api.Mail").LogInformation("Verification code for {Email}: {Code}", validateRequest.Email, code);
             }
-            return StandIn.Json(new ApiResponse { Success = true, Content = code });
+            return StandIn.Json(new ApiResponse { Success = true });
         });
 
         app.MapPut("api/users/freetrial", () => Results.StatusCode(StatusCodes.Status403Forbidden));

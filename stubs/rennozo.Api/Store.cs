@@ -10,6 +10,8 @@ public partial class Store
     public ConcurrentDictionary<string, StandInUser> Users { get; } = new();
     public ConcurrentQueue<StandInFeedback> Feedback { get; } = new();
     public ConcurrentDictionary<string, StandInDeletionRequest> DeletionRequests { get; } = new();
+    /// <summary>The verification code last mailed to each address (lower case).</summary>
+    public ConcurrentDictionary<string, string> VerificationCodes { get; } = new();
 
     /// <summary>The user of that Spotify user name, made when the name is new.</summary>
     public StandInUser UserNamed(string userName)

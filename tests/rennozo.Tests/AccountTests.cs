@@ -19,7 +19,7 @@ public class AccountTests
     static string EmailOf(Session session) => session.User.UserName + "@example.com";
 
     [Fact]
-    public async Task SetUpFlow_SendsAVerificationCode_AndAcceptsItAfterAWrongOne()
+    public async Task SetUpFlow_MailsAVerificationCode_TheClientNeverHoldsIt_AndTheServiceAcceptsItAfterAWrongOne()
     {
         var session = await _standIn.SignInAsync();
         var helper = new UserEmailHelper(session.Api) { Email = EmailOf(session), ConfirmEmail = EmailOf(session).ToUpper() };
@@ -28,13 +28,16 @@ public class AccountTests
         var response = await helper.GenerateEmailVerificationCodeAsync();
         Assert.True(response.Success);
         Assert.True(helper.EmailVerificationCodeSent);
-        Assert.Equal(6, helper.EmailVerificationCode.Length);
+        Assert.Null(response.Content);
+        Assert.Empty(helper.EmailVerificationCode);
+        // The code as the mail gives it to the user.
+        var mailed = _standIn.Store.VerificationCodes[EmailOf(session).ToLower()];
 
-        helper.FullInputCode = helper.EmailVerificationCode == "000000" ? "111111" : "000000";
+        helper.FullInputCode = mailed == "000000" ? "111111" : "000000";
         Assert.False(await helper.ValidateCodeAsync());
         Assert.True(helper.CodeIncorrect);
 
-        helper.FullInputCode = " " + helper.EmailVerificationCode;
+        helper.FullInputCode = " " + mailed;
         Assert.True(await helper.ValidateCodeAsync());
         Assert.False(helper.CodeIncorrect);
     }

@@ -1,6 +1,12 @@
+using System.IdentityModel.Tokens.Jwt;
+using System.Security.Claims;
+using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Caching.Memory;
+using Microsoft.Extensions.DependencyInjection;
 using rennozo.Models.Entities;
 using rennozo.Models.Exceptions;
+using rennozo.Models.Helpers;
+using welviTec.Core.Services;
 using Xunit;
 
 namespace rennozo.Tests;
@@ -40,6 +46,19 @@ public class TokenTests
         Assert.Equal(refreshToken, Claim(session, "RefreshToken"));
         Assert.Equal(refreshToken, session.User.RefreshToken);
         Assert.NotNull(await session.Auth.GetAPITokenFromRefreshToken(refreshToken, false));
+    }
+
+    [Fact]
+    public async Task AServiceMadeWithoutTheCache_TakesItFromTheAppsServices_ForTheCachedAccessToken()
+    {
+        var session = await _standIn.SignInAsync();
+        var accessToken = await session.Auth.GetNewUserAccessTokenAsync(false);
+        ServiceHelper.Initialize(new ServiceCollection().AddSingleton(session.Cache).BuildServiceProvider());
+        var accessor = new SessionContextAccessor { HttpContext = new DefaultHttpContext { User = new ClaimsPrincipal(session.Identity) } };
+
+        var auth = new AuthService(new HttpClient(), accessor, new JwtSecurityTokenHandler(), _standIn.Configuration);
+
+        Assert.Equal(accessToken, await auth.GetUserAccessToken());
     }
 
     /// <summary>Caches an access token of the user that expired half a second before it was made.</summary>

@@ -7,4 +7,5 @@ public class ValidateEmailAddressRequest
     [EmailAddress]
     public string Email { get; set; }
     public bool SendVerificationCode { get; set; }
+    public string VerificationCode { get; set; }
 }

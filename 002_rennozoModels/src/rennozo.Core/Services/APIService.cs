@@ -58,6 +58,8 @@ namespace welviTec.Core.Services
             HttpResponseMessage response = await _httpClient.SendAsync(req);
             string data = await response.Content.ReadAsStringAsync();
             bool requestSuccessful = response.IsSuccessStatusCode;
+            if (!requestSuccessful)
+                throw new AppException(data);
         }
 
         public async Task<IEnumerable<Country>> GetFestivalCountries()
@@ -1287,6 +1289,10 @@ namespace welviTec.Core.Services
             {
                 response = await GetNewTokenAndRepeatRequestAsync(HttpMethod.Get, url, "");
             }
+            if (!response.IsSuccessStatusCode)
+            {
+                return null;
+            }
             try
             {
                 return JsonConvert.DeserializeObject<UserLabel>(await response.Content.ReadAsStringAsync());
@@ -1551,6 +1557,10 @@ namespace welviTec.Core.Services
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 response = await GetNewTokenAndRepeatRequestAsync(HttpMethod.Get, url, "");
+            }
+            if (!response.IsSuccessStatusCode)
+            {
+                return null;
             }
             try
             {

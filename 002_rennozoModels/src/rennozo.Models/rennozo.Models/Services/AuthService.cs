@@ -105,6 +105,9 @@ namespace welviTec.Core.Services
                 : _httpContextAccessor.HttpContext.User.Claims;
             var username = userCredentials.Where(w => w.Type == ClaimTypes.Name).FirstOrDefault().Value;
 
+            if (_authMemoryCache == null)
+                _authMemoryCache = ServiceHelper.GetService<AuthMemoryCache>();
+
             if (_authMemoryCache.TryGetValue(username + "-accesstoken", out object accessToken))
             {
                 return accessToken.ToString();
@@ -282,6 +285,7 @@ namespace welviTec.Core.Services
             }
             catch (SecurityTokenNotYetValidException)
             {
+                throw;
             }
             catch (SecurityTokenValidationException)
             {

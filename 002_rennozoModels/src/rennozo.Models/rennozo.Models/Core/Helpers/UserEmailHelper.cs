@@ -48,7 +48,7 @@ namespace welviTec.Core.Helpers
                 validationMessages.Add(UIResources.ValidationMessageConfirmationEmailInvalid);
             }
 
-            if (!string.IsNullOrEmpty(existingEmail) && Email == existingEmail)
+            if (!string.IsNullOrEmpty(existingEmail) && Email.ToLower() == existingEmail.ToLower())
             {
                 validationMessages.Add(UIResources.ValidationMessageEmailAlreadyUsed);
             }
@@ -84,14 +84,19 @@ namespace welviTec.Core.Helpers
             if (string.IsNullOrEmpty(FullInputCode))
                 return false;
 
-            if( FullInputCode == EmailVerificationCode ) 
+            // The service keeps the code it mailed and checks the whole code entered
+            if (FullInputCode.Length == FullInputCodeArr.Length && (await _apiService.ValidateEmailAddress(new ValidateEmailAddressRequest() { Email = Email, VerificationCode = FullInputCode }))?.Success == true)
             {
                 CodeValidated = true;
                 CodeIncorrect = false;
             }
-            else if (FullInputCode.Length == EmailVerificationCode.Length)
+            else if (FullInputCode.Length == FullInputCodeArr.Length)
             {
                 CodeIncorrect = true;
+                CodeValidated = false;
+            }
+            else
+            {
                 CodeValidated = false;
             }
 
@@ -118,7 +123,6 @@ namespace welviTec.Core.Helpers
             else if (_apiResponse.Success)
             {
                 _apiResponse.Message = UIResources.EmailConfirmationCodeSent;
-                EmailVerificationCode = _apiResponse.Content;
                 EmailVerificationCodeSent = true;
                 CodeIncorrect = false;
                 CodeValidated = false;
