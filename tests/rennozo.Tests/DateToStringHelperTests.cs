@@ -14,6 +14,7 @@ public class DateToStringHelperTests
     {
         Assert.False(string.IsNullOrWhiteSpace(UIResources.DateStringToday));
         Assert.Equal(UIResources.DateStringToday, DateToStringHelper.ConvertDate(Now.AddHours(-14), Now));
+        Assert.Equal(UIResources.DateStringToday, DateToStringHelper.ConvertDate(Now.AddMinutes(30), Now));
         Assert.Equal(UIResources.DateStringTomorrow, DateToStringHelper.ConvertDate(Now.AddDays(1), Now));
         Assert.Equal(string.Format(UIResources.DateStringInXDays, 3), DateToStringHelper.ConvertDate(Now.AddDays(3), Now));
     }

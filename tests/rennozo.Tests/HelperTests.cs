@@ -1,4 +1,5 @@
 using rennozo.Models.Collections;
+using rennozo.Models.Entities;
 using rennozo.Models.Helpers;
 using rennozo.Models.Pagination;
 using rennozo.Models.Releases;
@@ -28,6 +29,19 @@ public class HelperTests
         Assert.Equal(3, groups.Count);
         Assert.Equal(new[] { 3, 4 }, groups[1].Releases.Select(s => s.ReleaseId));
         Assert.Equal(new[] { 5 }, groups[2].Releases.Select(s => s.ReleaseId));
+    }
+
+    [Fact]
+    public async Task GroupNewReleases_WithNoExistingList_StartsANewList()
+    {
+        var day = new DateTime(2026, 12, 1, 9, 0, 0);
+
+        var notificationGroups = await DateGroupHelper.GroupNewReleasesAsync(null,
+            new List<ReleaseNotification> { new ReleaseNotification { DateSent = day }, new ReleaseNotification { DateSent = day.AddDays(-1) } });
+        var listItemGroups = await DateGroupHelper.GroupNewReleaseListItemsAsync(null, new List<ReleaseListItem> { Item(1, day), Item(2, day) });
+
+        Assert.Equal(2, notificationGroups.Count);
+        Assert.Equal(new[] { 1, 2 }, listItemGroups.Single().Releases.Select(s => s.ReleaseId));
     }
 
     [Fact]

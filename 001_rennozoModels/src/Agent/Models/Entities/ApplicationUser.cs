@@ -48,7 +48,7 @@ namespace rennozo.Models.Entities
         public DateTime PasswordResetTokenExpiryDate { get; set; }
 
         [JsonIgnore]
-        public string PasswordHash { get; set; }
+        public override string PasswordHash { get; set; }
 
         public bool? Subscribed { get; set; }
 

@@ -14,6 +14,7 @@ public static class DateGroupHelper
         var releaseDate = new DateTime();
         var dateGroup = new ReleaseNotificationDateGroup();
         dateGroup.ReleaseNotifications = new ObservableCollection<ReleaseNotification>();
+        existingList ??= new ObservableCollection<ReleaseNotificationDateGroup>();
         if (existingList != null && existingList.Count > 0)
         {
             var lastConcertDate = existingList.LastOrDefault();
@@ -50,6 +51,7 @@ public static class DateGroupHelper
         var dateGroup = new ReleaseListItemDateGroup();
         dateGroup.Releases = new ObservableRangeCollection<ReleaseListItem>();
         List<ReleaseListItem> releases = new List<ReleaseListItem>();
+        existingList ??= new ObservableRangeCollection<ReleaseListItemDateGroup>();
         if (existingList != null && existingList.Count > 0)
         {
             var lastConcertDate = existingList.LastOrDefault();

@@ -56,7 +56,7 @@ public static class DateToStringHelper
         {
             var ts = localDate - date;
 
-            if (ts.TotalMinutes < 2)
+            if (ts.TotalMinutes >= 0 && ts.TotalMinutes < 2)
             {
                 return UIResources.DateStringJustNow;
             }
