@@ -183,6 +183,7 @@ public class MobileAuthService: AuthService
         }
         catch (SecurityTokenNotYetValidException)
         {
+            throw;
         }
         catch (SecurityTokenValidationException)
         {

@@ -212,7 +212,10 @@ public partial class ArtistDetailsViewModel : BaseViewModel
 		try
 		{
 			Uri uri = new Uri($"spotify://album/{releaseNotification.Release.ProviderReleaseId}");
-			await Launcher.Default.OpenAsync(uri);
+			if (!await Launcher.Default.OpenAsync(uri))
+			{
+				await Launcher.Default.OpenAsync(new Uri($"https://open.spotify.com/album/{releaseNotification.Release.ProviderReleaseId}"));
+			}
 		}
 		catch (Exception)
 		{

@@ -194,7 +194,8 @@ public partial class ArtistsViewModel : BaseViewModel
 
         IsBusy = true;
         SearchActive = false;
-        _getArtistsRequest.PagingRequest.Page = 1;
+        // The artists loaded before the search are shown again: carry on from their last page
+        _getArtistsRequest.PagingRequest.Page = Math.Max(1, _artists.Count / _getArtistsRequest.PagingRequest.PageSize);
         _getArtistsRequest.SearchTerm = string.Empty;
         Skip = 0;
 
@@ -269,6 +270,7 @@ public partial class ArtistsViewModel : BaseViewModel
         if (IsBusy && !_switchingLayouts)
             return;
 
+        IsBusy = true;
         Skip = 0;
         ItemsSelected = false;
         _artists = new();
@@ -281,7 +283,6 @@ public partial class ArtistsViewModel : BaseViewModel
         });
 
         IsRefreshing = false;
-        IsBusy = true;
         DisplayListHeading = false;
         await Task.Delay(150);
 

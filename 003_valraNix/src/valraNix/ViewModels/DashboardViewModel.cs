@@ -139,6 +139,8 @@ public partial class DashboardViewModel : BaseViewModel
         IsBusy = true;
 
         await Task.Delay(500);
+
+        IsBusy = false;
     }
 
     public async Task UILoaded()
@@ -370,7 +372,10 @@ public partial class DashboardViewModel : BaseViewModel
         try
         {
             var uri = new Uri(@$"spotify://album/{releaseListItem.ProviderReleaseId}");
-            await Launcher.Default.OpenAsync(uri);
+            if (!await Launcher.Default.OpenAsync(uri))
+            {
+                await Launcher.Default.OpenAsync(new Uri($"https://open.spotify.com/album/{releaseListItem.ProviderReleaseId}"));
+            }
         }
         catch (Exception)
         {

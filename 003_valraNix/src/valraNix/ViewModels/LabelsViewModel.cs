@@ -92,6 +92,7 @@ public partial class LabelsViewModel : BaseViewModel
             if (LabelsData is not null && !_loadFromAPI)
             {
                 userLabels = LabelsData;
+                LabelsData = null;
             }
             else
             {
@@ -105,7 +106,7 @@ public partial class LabelsViewModel : BaseViewModel
 
             if (userLabels is not null)
             {
-                userLabels.ForEach(FilteredLabels.Add);
+                userLabels.Where(w => w.Name.Contains(_searchTerm.Trim(), StringComparison.InvariantCultureIgnoreCase)).ToList().ForEach(FilteredLabels.Add);
                 _userLabels = userLabels;
             }
 

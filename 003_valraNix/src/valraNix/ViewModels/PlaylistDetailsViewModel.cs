@@ -152,7 +152,7 @@ namespace valraNix.ViewModels
 
                     ReplacePlaylistInUserData(m.Playlist);
 
-                    Playlist = await GetPlaylistAsync();
+                    Playlist = await GetPlaylistAsync() ?? Playlist;
                     await SetUpPlaylistDetailsAsync(true);
 
                     IsBusy = false;
@@ -229,6 +229,8 @@ namespace valraNix.ViewModels
                     if (IsOffline)
                     {
                         LoadingDataFailed = true;
+                        IsBusy = false;
+                        return;
                     }
                     else
                     {
@@ -262,6 +264,7 @@ namespace valraNix.ViewModels
             {
                 LoadingDataFailed = true;
                 IsOffline = !_networkConnectivityHelper.IsInternetConnected;
+                IsBusy = false;
                 return;
             }
 
@@ -483,14 +486,24 @@ namespace valraNix.ViewModels
                 await Task.Delay(100);
 
                 // Then, in the background, we load the next x tracks
-                var tracks = await _mobileAPIService.BrowsePlaylistTracksAsync(Playlist.ProviderPlaylistId, _tracksLimit, _tracksOffset);
-                if (tracks != null)
+                try
                 {
-                    MainThread.BeginInvokeOnMainThread(async () =>
+                    var tracks = await _mobileAPIService.BrowsePlaylistTracksAsync(Playlist.ProviderPlaylistId, _tracksLimit, _tracksOffset);
+                    if (tracks != null)
                     {
-                        tracks.ForEach(fe => PlaylistTracks.Add(fe));
-                        DisplayLoadMore = PlaylistTracks.Count < Playlist.NumberOfTracks;
-                    });
+                        MainThread.BeginInvokeOnMainThread(async () =>
+                        {
+                            tracks.ForEach(fe => PlaylistTracks.Add(fe));
+                            DisplayLoadMore = PlaylistTracks.Count < Playlist.NumberOfTracks;
+                        });
+                    }
+                }
+                catch (Exception)
+                {
+                    LoadingDataFailed = true;
+                    IsOffline = !_networkConnectivityHelper.IsInternetConnected;
+                    LoadingMore = false;
+                    return;
                 }
 
                 LoadingMore = false;

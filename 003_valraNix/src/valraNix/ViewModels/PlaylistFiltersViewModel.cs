@@ -91,10 +91,18 @@ public partial class PlaylistFiltersViewModel : BaseViewModel
         LoadingDataFailed = false;
 
         IsBusy = true;
-        var listPlaylists = _mobileAuthService.AuthenticatedUser.Playlists.Where(w => w.PlaylistId == PlaylistId).FirstOrDefault()
-            ?? await _mobileAPIService.GetPlaylistAsync(PlaylistId);
+        try
+        {
+            var listPlaylists = _mobileAuthService.AuthenticatedUser.Playlists.Where(w => w.PlaylistId == PlaylistId).FirstOrDefault()
+                ?? await _mobileAPIService.GetPlaylistAsync(PlaylistId);
 
-        Playlist = new PlaylistWithStatus(listPlaylists);
+            Playlist = new PlaylistWithStatus(listPlaylists);
+        }
+        catch (Exception)
+        {
+            LoadingDataFailed = true;
+            IsOffline = !_networkConnectivityHelper.IsInternetConnected;
+        }
 
         if (FilterType == PlaylistFilterTypes.ArtistFilter)
         {
@@ -127,7 +135,6 @@ public partial class PlaylistFiltersViewModel : BaseViewModel
             if (Playlist == null)
             {
                 await SnackbarHelper.ShowSnackbar(SnackbarMessageType.Error, UIResources.ErrorOccurredMessage);
-                await Shell.Current.GoToAsync("..");
                 return;
             }
 
@@ -142,6 +149,7 @@ public partial class PlaylistFiltersViewModel : BaseViewModel
         }
         catch (Exception)
         {
+            await SnackbarHelper.ShowSnackbar(SnackbarMessageType.Error, UIResources.ErrorOccurredMessage);
         }
     }
 

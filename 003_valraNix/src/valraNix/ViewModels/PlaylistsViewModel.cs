@@ -178,7 +178,7 @@ namespace valraNix.ViewModels
                     }
                     else
                     {
-                        Playlists.Insert(1, playlist);
+                        Playlists.Insert(Math.Min(1, Playlists.Count), playlist);
                     }
                 }
             });

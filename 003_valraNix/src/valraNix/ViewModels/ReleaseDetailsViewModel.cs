@@ -184,7 +184,10 @@ public partial class ReleaseDetailsViewModel : BaseViewModel
         try
         {
             var uri = new Uri($"spotify://album/{FullRelease.Release.ProviderReleaseId}");
-            await Launcher.Default.OpenAsync(uri);
+            if (!await Launcher.Default.OpenAsync(uri))
+            {
+                await Launcher.Default.OpenAsync(new Uri($"https://open.spotify.com/album/{FullRelease.Release.ProviderReleaseId}"));
+            }
         }
         catch (Exception)
         {

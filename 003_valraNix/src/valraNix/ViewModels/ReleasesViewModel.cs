@@ -437,7 +437,10 @@ public partial class ReleasesViewModel : BaseViewModel
         {
             var uri = new Uri($"spotify://album/{releaseListItem.ProviderReleaseId}");
 
-            await Launcher.Default.OpenAsync(uri);
+            if (!await Launcher.Default.OpenAsync(uri))
+            {
+                await Launcher.Default.OpenAsync(new Uri($"https://open.spotify.com/album/{releaseListItem.ProviderReleaseId}"));
+            }
         }
         catch (Exception e)
         {

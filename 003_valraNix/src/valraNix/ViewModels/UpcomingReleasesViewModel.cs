@@ -124,7 +124,7 @@ public partial class UpcomingReleasesViewModel : BaseViewModel
     [RelayCommand]
     private async Task ToggleOrderByAsync(string orderBy)
     {
-        if (IsBusy || OrderBy == orderBy)
+        if (IsBusy || OrderBy == orderBy || _releases is null)
         {
             return;
         }

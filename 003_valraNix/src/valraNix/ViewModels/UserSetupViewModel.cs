@@ -203,6 +203,11 @@ public partial class UserSetupViewModel : BaseViewModel
                 }
 
             }
+            else
+            {
+                FormSubmitted = false;
+                await SnackbarHelper.ShowSnackbar(SnackbarMessageType.Error, UIResources.UserSetupErrorMessage);
+            }
         }
         else
         {
@@ -280,6 +285,12 @@ public partial class UserSetupViewModel : BaseViewModel
 
                         await LoadRemainingDataAsync();                        
                     }
+                }
+                else
+                {
+                    FormSubmitted = false;
+                    IsBusy = false;
+                    await SnackbarHelper.ShowSnackbar(SnackbarMessageType.Error, UIResources.UserSetupErrorMessage);
                 }
             }
             catch (TaskCanceledException)

@@ -8,7 +8,7 @@ using Microsoft.Maui.Controls;
 
 namespace valraNix.Views;
 
-public class PlaylistDetailsPage : ContentPage
+public partial class PlaylistDetailsPage : ContentPage
 {
 	public PlaylistDetailsPage(PlaylistDetailsViewModel viewModel)
 	{

@@ -50,7 +50,7 @@ public partial class AppTemplatesDictionary
             RowSpacing = 0,
             VerticalOptions = LayoutOptions.Start
         };
-        grid.SetBinding(BindableObject.BindingContextProperty, new Binding(source: RelativeBindingSource.TemplatedParent));
+        grid.SetBinding(BindableObject.BindingContextProperty, new Binding(".", source: RelativeBindingSource.TemplatedParent));
         grid.GestureRecognizers.Add(CreateTapGesture("NavigateCommand"));
 
         var highlightBorder = new RoundRectangle

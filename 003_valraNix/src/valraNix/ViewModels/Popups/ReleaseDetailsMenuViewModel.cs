@@ -55,7 +55,10 @@ public partial class ReleaseDetailsMenuViewModel : BaseViewModel
         {
             var uri = new Uri("spotify://album/" + _fullRelease.Release.ProviderReleaseId);
 
-            await Launcher.Default.OpenAsync(uri);
+            if (!await Launcher.Default.OpenAsync(uri))
+            {
+                await Launcher.Default.OpenAsync(new Uri("https://open.spotify.com/album/" + _fullRelease.Release.ProviderReleaseId));
+            }
         }
         catch (Exception)
         {
