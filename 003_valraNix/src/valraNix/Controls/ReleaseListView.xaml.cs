@@ -39,7 +39,7 @@ public partial class ReleaseListView : ContentView
     public static readonly BindableProperty PlayOnSpotifyCommandProperty = BindableProperty.Create(
         nameof(PlayOnSpotifyCommand),
         typeof(ICommand),
-        typeof(ReleaseListItemView),
+        typeof(ReleaseListView),
         default(ICommand),
         BindingMode.TwoWay);
 

@@ -13,7 +13,7 @@ public partial class UpcomingReleaseListView : ContentView
     public new static readonly BindableProperty ReleaseProperty = BindableProperty.Create(
         nameof(Release),
         typeof(UpcomingReleaseGroupNotification),
-        typeof(ReleaseListView),
+        typeof(UpcomingReleaseListView),
         default(UpcomingReleaseGroupNotification),
         BindingMode.TwoWay);
 
@@ -26,7 +26,7 @@ public partial class UpcomingReleaseListView : ContentView
     public static readonly BindableProperty NavigateCommandProperty = BindableProperty.Create(
       nameof(NavigateCommand),
       typeof(ICommand),
-      typeof(ReleaseListView),
+      typeof(UpcomingReleaseListView),
       default(ICommand),
       BindingMode.TwoWay);
 

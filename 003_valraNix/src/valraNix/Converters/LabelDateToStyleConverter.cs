@@ -18,7 +18,7 @@ public class LabelDateToStyleConverter : IValueConverter
 
         if (date.Date == DateTime.Now.Date)
             return "date-today";
-        if ((DateTime.Now.Date - date.Date).TotalHours <= 12)
+        if ((DateTime.Now - date).TotalHours is >= 0 and <= 12)
             return "date-recent";
 
         return "date-normal";

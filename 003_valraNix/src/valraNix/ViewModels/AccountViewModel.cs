@@ -46,7 +46,7 @@ namespace valraNix.ViewModels
             {
                 try
                 {
-                    accountData = await _mobileAPIService.GetUserAccountDataNoArtistsAsync();
+                    AccountData = await _mobileAPIService.GetUserAccountDataNoArtistsAsync();
 
                     if (AccountData != null)
                     {

@@ -156,6 +156,8 @@ public partial class LabelDetailsViewModel : BaseViewModel
         if (Label == null)
         {
             await Shell.Current.GoToAsync("..");
+            IsBusy = false;
+            return;
         }
         else
         {

@@ -155,6 +155,7 @@ namespace valraNix.ViewModels.Popups
                     MainThread.BeginInvokeOnMainThread(async () =>
                     {
                         SearchResults = this.ClearCollection(SearchResults);
+                        NoMatchesFound = !results.Any();
 
                         //should just take the first five results as a sanity check
                         foreach (var r in results.Take(5))
