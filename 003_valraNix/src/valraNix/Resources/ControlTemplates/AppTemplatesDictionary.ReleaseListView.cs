@@ -297,4 +297,4 @@ public partial class AppTemplatesDictionary : ResourceDictionary
             return value;
         throw new KeyNotFoundException($"StaticResource not found for key {key}");
     }
-} // Close the class definition
+}
