@@ -33,19 +33,19 @@ namespace valraNix.ViewModels.Popups
 		private async Task DisplayChangePlaylistAsync()
 		{
 			await _popupNavigation.PopAsync();
-			var changePlaylistComm = new requests.ChangePlaylistRequest()
+			var changePlaylistRequest = new requests.ChangePlaylistRequest()
 			{
 				PlaylistFilter = new rennozo.Models.Entities.PlaylistFilter()
 				{
 					FKId = _fullArtist.Artist.UserArtistId,
-					PlaylistFilterType = 0,
+					PlaylistFilterType = (int)rennozo.Models.Enums.PlaylistFilterTypes.Artist,
 					DisplayName = _fullArtist.Artist.Name,
 					ProviderArtistId = _fullArtist.Artist.ProviderArtistId
 				},
 				CurrentPlaylist = _fullArtist.Playlist
 			};
 			await _popupNavigation.PushAsync(new ChangePlaylistPopup(new ChangePlaylistViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation,
-				changePlaylistComm)));
+				changePlaylistRequest)));
 		}
 
 		[RelayCommand]

@@ -92,7 +92,7 @@ public partial class ChangePlaylistViewModel : BaseViewModel
 
         if(_changeRequest is not null)
         {
-            if (_changeRequest.PlaylistFilter.PlaylistFilterType == 1) //Label
+            if (_changeRequest.PlaylistFilter.PlaylistFilterType == (int)rennozo.Models.Enums.PlaylistFilterTypes.Label) //Label
             {
                 PlaylistText = UIResources.ChangePlaylistIntroTextLabel;
             }

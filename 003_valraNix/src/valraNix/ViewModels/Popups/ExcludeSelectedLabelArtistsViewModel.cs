@@ -63,13 +63,13 @@ public partial class ExcludeSelectedLabelArtistsViewModel : BaseViewModel
         FormSubmitted = true;
 		try
 		{
-            List<SearchArtist> search = new List<SearchArtist>();
+            List<SearchArtist> searchArtists = new List<SearchArtist>();
 			foreach (SearchArtist artist in _artists)
 			{
-				search.Add(artist);
+				searchArtists.Add(artist);
 			}
 
-            if (await _mobileAPIService.ExcludeArtistsFromUserLabelAsync(_userLabel.UserLabelId, search))
+            if (await _mobileAPIService.ExcludeArtistsFromUserLabelAsync(_userLabel.UserLabelId, searchArtists))
             {
                 WeakReferenceMessenger.Default.Send(new Messages.LabelArtistsExcludedMessage()
                 {

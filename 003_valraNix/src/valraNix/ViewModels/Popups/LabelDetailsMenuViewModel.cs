@@ -37,7 +37,7 @@ public partial class LabelDetailsMenuViewModel(MobileAuthService mobileAuthServi
             PlaylistFilter = new()
             {
                 FKId = _label.UserLabelId,
-                PlaylistFilterType = 1,
+                PlaylistFilterType = (int)rennozo.Models.Enums.PlaylistFilterTypes.Label,
                 DisplayName = _label.Name,
                 NameMatchType = _label.NameMatchType
             },
