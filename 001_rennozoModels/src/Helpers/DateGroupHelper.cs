@@ -17,11 +17,11 @@ public static class DateGroupHelper
         existingList ??= new ObservableCollection<ReleaseNotificationDateGroup>();
         if (existingList != null && existingList.Count > 0)
         {
-            var lastConcertDate = existingList.LastOrDefault();
-            if (lastConcertDate != null)
+            var lastDateGroup = existingList.LastOrDefault();
+            if (lastDateGroup != null)
             {
-                releaseDate = lastConcertDate.Date;
-                dateGroup = lastConcertDate;
+                releaseDate = lastDateGroup.Date;
+                dateGroup = lastDateGroup;
             }
         }
         newItemList.ForEach(releaseNotification =>
@@ -54,11 +54,11 @@ public static class DateGroupHelper
         existingList ??= new ObservableRangeCollection<ReleaseListItemDateGroup>();
         if (existingList != null && existingList.Count > 0)
         {
-            var lastConcertDate = existingList.LastOrDefault();
-            if (lastConcertDate != null)
+            var lastDateGroup = existingList.LastOrDefault();
+            if (lastDateGroup != null)
             {
-                releaseDate = lastConcertDate.DateSent;
-                dateGroup = lastConcertDate;
+                releaseDate = lastDateGroup.DateSent;
+                dateGroup = lastDateGroup;
             }
         }
         newItemList.ForEach(releaseListItem =>

@@ -89,29 +89,29 @@ public static class DateToStringHelper
 
     public static string GetDays(DateTime firstDate, DateTime secondDate, bool toLower)
     {
-        int fromWeekendDays = (firstDate.Date - secondDate.Date).Days;
+        int daysBetween = (firstDate.Date - secondDate.Date).Days;
 
         string day = string.Empty;
 
-        if (fromWeekendDays > 1)
+        if (daysBetween > 1)
         {
-            day = string.Format(UIResources.DateStringInXDays,fromWeekendDays);
+            day = string.Format(UIResources.DateStringInXDays,daysBetween);
         }
-        else if (fromWeekendDays == 1)
+        else if (daysBetween == 1)
         {
             day = UIResources.DateStringTomorrow;
         }
-        else if (fromWeekendDays == 0)
+        else if (daysBetween == 0)
         {
             day = UIResources.DateStringToday;
         }
-        else if (fromWeekendDays == -1)
+        else if (daysBetween == -1)
         {
             day = UIResources.DateStringYesterday;
         }
-        else if (fromWeekendDays < -1)
+        else if (daysBetween < -1)
         {
-            day = string.Format(UIResources.DateStringXDaysAgo, -fromWeekendDays);
+            day = string.Format(UIResources.DateStringXDaysAgo, -daysBetween);
         }
 
         if (toLower)
