@@ -57,8 +57,7 @@ namespace welviTec.Core.Services
             req.Headers.Add("Authorization", "Bearer " + accessToken);
             HttpResponseMessage response = await _httpClient.SendAsync(req);
             string data = await response.Content.ReadAsStringAsync();
-            bool requestSuccessful = response.IsSuccessStatusCode;
-            if (!requestSuccessful)
+            if (!response.IsSuccessStatusCode)
                 throw new AppException(data);
         }
 
@@ -90,8 +89,7 @@ namespace welviTec.Core.Services
             if (response.IsSuccessStatusCode)
             {                
                 dynamic obj = JsonConvert.DeserializeObject<JObject>(await response.Content.ReadAsStringAsync());
-                var festivalsData = obj.Festivals.ToObject<IEnumerable<Festival>>();
-                return festivalsData;
+                return obj.Festivals.ToObject<IEnumerable<Festival>>();
             }
             return null;
         }
