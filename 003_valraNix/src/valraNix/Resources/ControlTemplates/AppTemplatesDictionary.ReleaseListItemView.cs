@@ -233,7 +233,7 @@ public partial class AppTemplatesDictionary
         detailsStack.Children.Add(releaseLabelLabel);
         grid.Children.Add(detailsStack);
 
-        var itemPlayBtn = new Image
+        var playOnSpotifyImage = new Image
         {
             Margin = new Thickness(14),
             HorizontalOptions = LayoutOptions.End,
@@ -241,10 +241,10 @@ public partial class AppTemplatesDictionary
             Style = (Style)LookupResource("icon-vsmall"),
             VerticalOptions = LayoutOptions.Start
         };
-        Grid.SetRow(itemPlayBtn, 0);
-        Grid.SetColumn(itemPlayBtn, 1);
-        itemPlayBtn.GestureRecognizers.Add(CreateTapGesture("PlayOnSpotifyCommand"));
-        grid.Children.Add(itemPlayBtn);
+        Grid.SetRow(playOnSpotifyImage, 0);
+        Grid.SetColumn(playOnSpotifyImage, 1);
+        playOnSpotifyImage.GestureRecognizers.Add(CreateTapGesture("PlayOnSpotifyCommand"));
+        grid.Children.Add(playOnSpotifyImage);
 
         var badgesStack = new HorizontalStackLayout
         {
@@ -261,7 +261,7 @@ public partial class AppTemplatesDictionary
         };
         playlistTypeFrame.SetBinding(VisualElement.IsVisibleProperty, new Binding(path: "ReleaseListItem.PlaylistId", converter: new IsNotNullConverter()));
 
-        DataTrigger playlistTypeFrame_DefaultPlaylistTrigger = new DataTrigger(typeof(Frame))
+        DataTrigger defaultPlaylistTrigger = new DataTrigger(typeof(Frame))
         {
             Binding = new Binding("ReleaseListItem.PlaylistDefault"),
             Value = "True",
@@ -270,9 +270,9 @@ public partial class AppTemplatesDictionary
                 new Setter { Property = VisualElement.StyleProperty, Value = LookupResource("itemtype-framepurple") }
             }
         };
-        playlistTypeFrame.Triggers.Add(playlistTypeFrame_DefaultPlaylistTrigger);
+        playlistTypeFrame.Triggers.Add(defaultPlaylistTrigger);
 
-        DataTrigger playlistTypeFrame_NoneDefaultPlaylistTrigger = new DataTrigger(typeof(Frame))
+        DataTrigger nonDefaultPlaylistTrigger = new DataTrigger(typeof(Frame))
         {
             Binding = new Binding("ReleaseListItem.PlaylistDefault"),
             Value = "False",
@@ -281,7 +281,7 @@ public partial class AppTemplatesDictionary
                 new Setter { Property = VisualElement.StyleProperty, Value = LookupResource("itemtype-frameplaylist") }
             }
         };
-        playlistTypeFrame.Triggers.Add(playlistTypeFrame_NoneDefaultPlaylistTrigger);
+        playlistTypeFrame.Triggers.Add(nonDefaultPlaylistTrigger);
 
         var playlistLabel = new Label
         {
@@ -299,7 +299,7 @@ public partial class AppTemplatesDictionary
             VerticalOptions = LayoutOptions.Center
         };
 
-        DataTrigger tf_TodayTrigger = new DataTrigger(typeof(Frame))
+        DataTrigger itemTypeTodayTrigger = new DataTrigger(typeof(Frame))
         {
             Binding = new Binding("ReleaseListItem.DateSent", converter: new IsTodayConverter()),
             Value = "true",
@@ -308,7 +308,7 @@ public partial class AppTemplatesDictionary
                 new Setter { Property = VisualElement.StyleProperty, Value = LookupResource("itemtype-framelighterblue") }
             }
         };
-        itemTypeFrame.Triggers.Add(tf_TodayTrigger);
+        itemTypeFrame.Triggers.Add(itemTypeTodayTrigger);
 
         var itemTypeLabel = new Label
         {
@@ -325,7 +325,7 @@ public partial class AppTemplatesDictionary
             VerticalOptions = LayoutOptions.Center
         };
 
-        DataTrigger nt_TodayTrigger = new DataTrigger(typeof(Frame))
+        DataTrigger numTracksTodayTrigger = new DataTrigger(typeof(Frame))
         {
             Binding = new Binding("ReleaseListItem.DateSent", converter: new IsTodayConverter()),
             Value = "true",
@@ -334,7 +334,7 @@ public partial class AppTemplatesDictionary
                 new Setter { Property = VisualElement.StyleProperty, Value = LookupResource("itemtype-framelighterblue") }
             }
         };
-        numTracksFrame.Triggers.Add(nt_TodayTrigger);
+        numTracksFrame.Triggers.Add(numTracksTodayTrigger);
 
         var numTracksLabel = new Label
         {
