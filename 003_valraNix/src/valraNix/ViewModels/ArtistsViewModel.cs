@@ -176,9 +176,9 @@ public partial class ArtistsViewModel : BaseViewModel
                 }
                 FilteredArtists = [];
                 List<SelectableUserArtist> filteredResults = [];
-                foreach (UserArtist x in searchResults)
+                foreach (UserArtist artist in searchResults)
                 {
-                    filteredResults.Add(new SelectableUserArtist(x));
+                    filteredResults.Add(new SelectableUserArtist(artist));
                 }
                 FilteredArtists.AddRange(filteredResults, NotifyCollectionChangedAction.Add);
             });

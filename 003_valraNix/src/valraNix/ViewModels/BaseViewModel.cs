@@ -92,8 +92,7 @@ namespace valraNix.ViewModels
             await Task.Run(async () => {
                 try {
                     AuthenticatedUser user = _mobileAuthService.AuthenticatedUser;
-                    UserHomeStats homeStats = await _mobileAPIService.GetUserStats();
-                    user.HomeStats = homeStats;
+                    user.HomeStats = await _mobileAPIService.GetUserStats();
                     if(_mobileAuthService.AuthenticatedUser.HomeStats != null) {
                         _mobileAuthService.AuthenticatedUser.HomeStatsLoaded = true;
                     }
@@ -145,7 +144,7 @@ namespace valraNix.ViewModels
             {
                 if (DeviceInfo.Platform == DevicePlatform.iOS)
                 {
-                    // iOS has this strange limitation that only one observable collection can be generated... https://github.com/xamarin/Microsoft.Maui.Controls/issues/12426
+                    // iOS has this strange limitation that only one observable collection can be generated... https://github.com/xamarin/Xamarin.Forms/issues/12426
                     collection = new ObservableCollection<T>();
                 }
                 else

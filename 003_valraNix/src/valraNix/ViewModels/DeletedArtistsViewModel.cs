@@ -126,14 +126,14 @@ public partial class DeletedArtistsViewModel : BaseViewModel
 
     void PopulateList()
     {
-        List<SelectableUserArtist> activityItems = new List<SelectableUserArtist>();
+        List<SelectableUserArtist> selectableArtists = new List<SelectableUserArtist>();
 
         foreach (var item in _artists)
         {
-            activityItems.Add(new SelectableUserArtist(item));
+            selectableArtists.Add(new SelectableUserArtist(item));
         }
 
-        FilteredArtists.AddRange(activityItems, System.Collections.Specialized.NotifyCollectionChangedAction.Add);
+        FilteredArtists.AddRange(selectableArtists, System.Collections.Specialized.NotifyCollectionChangedAction.Add);
     }
 
     [RelayCommand]

@@ -12,7 +12,6 @@ using valraNix.Models;
 using valraNix.Services;
 using valraNix.Views.Popups;
 using Mopups.Interfaces;
-using Mopups.Pages;
 using System.Collections.ObjectModel;
 
 namespace valraNix.ViewModels
@@ -395,8 +394,7 @@ namespace valraNix.ViewModels
                 return;
             }
 
-            PopupPage pg = new DeletePlaylistFiltersPopup(new ViewModels.Popups.DeletePlaylistFiltersViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, Playlist.PlaylistId, filterIds));
-            await _popupNavigation.PushAsync(pg);
+            await _popupNavigation.PushAsync(new DeletePlaylistFiltersPopup(new ViewModels.Popups.DeletePlaylistFiltersViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, Playlist.PlaylistId, filterIds)));
         }
 
         [RelayCommand]
@@ -408,8 +406,7 @@ namespace valraNix.ViewModels
                 return;
             }
 
-            PopupPage pg = new DeletePlaylistFiltersPopup(new ViewModels.Popups.DeletePlaylistFiltersViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, Playlist.PlaylistId, filterIds));
-            await _popupNavigation.PushAsync(pg);
+            await _popupNavigation.PushAsync(new DeletePlaylistFiltersPopup(new ViewModels.Popups.DeletePlaylistFiltersViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, Playlist.PlaylistId, filterIds)));
         }
 
         [RelayCommand]
@@ -421,15 +418,13 @@ namespace valraNix.ViewModels
                 return;
             }
 
-            PopupPage pg = new DeletePlaylistFiltersPopup(new ViewModels.Popups.DeletePlaylistFiltersViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, Playlist.PlaylistId, filterIds));
-            await _popupNavigation.PushAsync(pg);
+            await _popupNavigation.PushAsync(new DeletePlaylistFiltersPopup(new ViewModels.Popups.DeletePlaylistFiltersViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, Playlist.PlaylistId, filterIds)));
         }
 
         [RelayCommand]
         async Task DisplayMenuAsync()
         {
-            PopupPage pg = new PlaylistDetailsMenuPopup(new ViewModels.Popups.PlaylistDetailsMenuViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, Playlist));
-            await _popupNavigation.PushAsync(pg);
+            await _popupNavigation.PushAsync(new PlaylistDetailsMenuPopup(new ViewModels.Popups.PlaylistDetailsMenuViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, Playlist)));
         }
 
         [RelayCommand]
@@ -440,15 +435,13 @@ namespace valraNix.ViewModels
                 return;
             }
 
-            PopupPage pg = new DeletePlaylistPopup(new ViewModels.Popups.DeletePlaylistViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, Playlist));
-            await _popupNavigation.PushAsync(pg);
+            await _popupNavigation.PushAsync(new DeletePlaylistPopup(new ViewModels.Popups.DeletePlaylistViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, Playlist)));
         }
 
         [RelayCommand]
         async Task DisplayRecreatePlaylistAsync()
         {
-            PopupPage pg = new RecreatePlaylistPopup(new ViewModels.Popups.RecreatePlaylistViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, Playlist));
-            await _popupNavigation.PushAsync(pg);
+            await _popupNavigation.PushAsync(new RecreatePlaylistPopup(new ViewModels.Popups.RecreatePlaylistViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, Playlist)));
         }
 
         [RelayCommand]
@@ -460,8 +453,7 @@ namespace valraNix.ViewModels
                 Text = UIResources.InfoDefaultPlaylistText,
             };
 
-            PopupPage pg = new InfoPopup(new ViewModels.Popups.InfoViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, info));
-            await _popupNavigation.PushAsync(pg);
+            await _popupNavigation.PushAsync(new InfoPopup(new ViewModels.Popups.InfoViewModel(_mobileAuthService, _mobileAPIService, _popupNavigation, info)));
         }
 
         [RelayCommand]

@@ -93,10 +93,10 @@ public partial class PlaylistFiltersViewModel : BaseViewModel
         IsBusy = true;
         try
         {
-            var listPlaylists = _mobileAuthService.AuthenticatedUser.Playlists.Where(w => w.PlaylistId == PlaylistId).FirstOrDefault()
+            var playlist = _mobileAuthService.AuthenticatedUser.Playlists.Where(w => w.PlaylistId == PlaylistId).FirstOrDefault()
                 ?? await _mobileAPIService.GetPlaylistAsync(PlaylistId);
 
-            Playlist = new PlaylistWithStatus(listPlaylists);
+            Playlist = new PlaylistWithStatus(playlist);
         }
         catch (Exception)
         {

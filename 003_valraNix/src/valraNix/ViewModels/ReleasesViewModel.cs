@@ -149,9 +149,7 @@ public partial class ReleasesViewModel : BaseViewModel
                 SearchTerm = SearchTerm.Trim(),
             };
 
-            var results = await _mobileAPIService.SearchUserNewReleasesListItemsAsync(searchReleasesRequest);
-
-            searchResults = results;
+            searchResults = await _mobileAPIService.SearchUserNewReleasesListItemsAsync(searchReleasesRequest);
 
             _searchResultCount = searchResults != null ? searchResults.Count : 0;
         });
