@@ -6,18 +6,18 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
 
         internal object LoadDataTemplate()
         {
-          var __rootInstance = new global::Microsoft.Maui.Controls.Frame
+          var statusFrame = new global::Microsoft.Maui.Controls.Frame
           {
           };
-          var __rootScope = new global::Microsoft.Maui.Controls.Internals.NameScope();
-          global::Microsoft.Maui.Controls.Internals.NameScope.SetNameScope(__rootInstance, __rootScope);
-          __rootInstance.Padding = new global::Microsoft.Maui.Thickness(left: 10.00, top: 5.00, right: 10.00, bottom: 5.00);
-          __rootInstance.SetBinding(global::Microsoft.Maui.Controls.BindableObject.BindingContextProperty, ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension<global::Microsoft.Maui.Controls.BindingBase>)new global::Microsoft.Maui.Controls.Xaml.BindingExtension
+          var frameScope = new global::Microsoft.Maui.Controls.Internals.NameScope();
+          global::Microsoft.Maui.Controls.Internals.NameScope.SetNameScope(statusFrame, frameScope);
+          statusFrame.Padding = new global::Microsoft.Maui.Thickness(left: 10.00, top: 5.00, right: 10.00, bottom: 5.00);
+          statusFrame.SetBinding(global::Microsoft.Maui.Controls.BindableObject.BindingContextProperty, ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension<global::Microsoft.Maui.Controls.BindingBase>)new global::Microsoft.Maui.Controls.Xaml.BindingExtension
           {
             Source = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension<global::Microsoft.Maui.Controls.RelativeBindingSource>)new global::Microsoft.Maui.Controls.Xaml.RelativeSourceExtension { Mode = global::Microsoft.Maui.Controls.RelativeBindingSourceMode.TemplatedParent }).ProvideValue(null),
           }).ProvideValue(null));
-          __rootInstance.CornerRadius = 4.00f;
-          __rootInstance.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Frame))
+          statusFrame.CornerRadius = 4.00f;
+          statusFrame.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Frame))
           {
             Conditions = 
             {
@@ -47,7 +47,7 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
               },
             },
           });
-          __rootInstance.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Frame))
+          statusFrame.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Frame))
           {
             Conditions = 
             {
@@ -82,7 +82,7 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
               },
             },
           });
-          __rootInstance.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Frame))
+          statusFrame.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Frame))
           {
             Conditions = 
             {
@@ -125,7 +125,7 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
               },
             },
           });
-          __rootInstance.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Frame))
+          statusFrame.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Frame))
           {
             Conditions = 
             {
@@ -160,19 +160,19 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
               },
             },
           });
-          var __that = new global::Microsoft.Maui.Controls.Grid
+          var contentGrid = new global::Microsoft.Maui.Controls.Grid
           {
             Padding = new global::Microsoft.Maui.Thickness(0.00),
             ColumnSpacing = 0.00,
           };
-          __that.ColumnDefinitions = new global::Microsoft.Maui.Controls.ColumnDefinitionCollection
+          contentGrid.ColumnDefinitions = new global::Microsoft.Maui.Controls.ColumnDefinitionCollection
           {
             new global::Microsoft.Maui.Controls.ColumnDefinition(){
                 Width = new global::Microsoft.Maui.GridLength(50.00)},
             new global::Microsoft.Maui.Controls.ColumnDefinition(){
                 Width = new global::Microsoft.Maui.GridLength(15.00)},
           };
-          __that.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Grid))
+          contentGrid.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Grid))
           {
             Conditions = 
             {
@@ -202,7 +202,7 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
               },
             },
           });
-          __that.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Grid))
+          contentGrid.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Grid))
           {
             Conditions = 
             {
@@ -240,15 +240,15 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
               },
             },
           });
-          var __that0 = new global::Microsoft.Maui.Controls.Label
+          var statusLabel = new global::Microsoft.Maui.Controls.Label
           {
             FontFamily = "Figtree-Bold",
             FontSize = 11.00,
             Text = "STATUS",
             VerticalOptions = global::Microsoft.Maui.Controls.LayoutOptions.Center,
           };
-          global::Microsoft.Maui.Controls.Grid.SetColumn(__that0, 0);
-          __that0.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Label))
+          global::Microsoft.Maui.Controls.Grid.SetColumn(statusLabel, 0);
+          statusLabel.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Label))
           {
             Conditions = 
             {
@@ -270,7 +270,7 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
               },
             },
           });
-          __that0.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Label))
+          statusLabel.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Label))
           {
             Conditions = 
             {
@@ -300,7 +300,7 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
               },
             },
           });
-          __that0.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Label))
+          statusLabel.Triggers.Add(new global::Microsoft.Maui.Controls.MultiTrigger(typeof (global::Microsoft.Maui.Controls.Label))
           {
             Conditions = 
             {
@@ -330,20 +330,20 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
               },
             },
           });
-          __that.Children.Add(__that0);
-          var __that1 = new global::Microsoft.Maui.Controls.Image
+          contentGrid.Children.Add(statusLabel);
+          var statusImage = new global::Microsoft.Maui.Controls.Image
           {
             Aspect = global::Microsoft.Maui.Aspect.AspectFit,
             HeightRequest = 15.00,
           };
-          global::Microsoft.Maui.Controls.Grid.SetColumn(__that1, 1);
-          __that1.SetBinding(global::Microsoft.Maui.Controls.VisualElement.IsVisibleProperty, ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension<global::Microsoft.Maui.Controls.BindingBase>)new global::Microsoft.Maui.Controls.Xaml.BindingExtension
+          global::Microsoft.Maui.Controls.Grid.SetColumn(statusImage, 1);
+          statusImage.SetBinding(global::Microsoft.Maui.Controls.VisualElement.IsVisibleProperty, ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension<global::Microsoft.Maui.Controls.BindingBase>)new global::Microsoft.Maui.Controls.Xaml.BindingExtension
           {
             Path = "StatusChecked",
           }).ProvideValue(null));
-          __that1.VerticalOptions = global::Microsoft.Maui.Controls.LayoutOptions.Center;
-          __that1.WidthRequest = 15.00;
-          __that1.Triggers.Add(new global::Microsoft.Maui.Controls.DataTrigger(typeof (global::Microsoft.Maui.Controls.Image))
+          statusImage.VerticalOptions = global::Microsoft.Maui.Controls.LayoutOptions.Center;
+          statusImage.WidthRequest = 15.00;
+          statusImage.Triggers.Add(new global::Microsoft.Maui.Controls.DataTrigger(typeof (global::Microsoft.Maui.Controls.Image))
           {
             Binding = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension<global::Microsoft.Maui.Controls.BindingBase>)new global::Microsoft.Maui.Controls.Xaml.BindingExtension
             {
@@ -359,7 +359,7 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
               },
             },
           });
-          __that1.Triggers.Add(new global::Microsoft.Maui.Controls.DataTrigger(typeof (global::Microsoft.Maui.Controls.Image))
+          statusImage.Triggers.Add(new global::Microsoft.Maui.Controls.DataTrigger(typeof (global::Microsoft.Maui.Controls.Image))
           {
             Binding = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension<global::Microsoft.Maui.Controls.BindingBase>)new global::Microsoft.Maui.Controls.Xaml.BindingExtension
             {
@@ -375,40 +375,40 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
               },
             },
           });
-          __that.Children.Add(__that1);
-          var __that2 = new global::Microsoft.Maui.Controls.ActivityIndicator
+          contentGrid.Children.Add(statusImage);
+          var activityIndicator = new global::Microsoft.Maui.Controls.ActivityIndicator
           {
             HeightRequest = 15.00,
             IsRunning = true,
             VerticalOptions = global::Microsoft.Maui.Controls.LayoutOptions.Center,
             WidthRequest = 15.00,
           };
-          global::Microsoft.Maui.Controls.Grid.SetColumn(__that2, 1);
-          var __styleValues = new object[parentValues.Length + 3];
-          global::System.Array.Copy(parentValues, 0, __styleValues, 3, parentValues.Length);
-          __styleValues[0] = __that2;
-          __styleValues[1] = __that;
-          __styleValues[2] = __rootInstance;
-          var __styleTarget = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(__styleValues, global::Microsoft.Maui.Controls.VisualElement.StyleProperty, new global::Microsoft.Maui.Controls.Internals.INameScope[] { __rootScope, __rootScope, __rootScope, __rootScope, _scope46, _scope0 }, false);
-          var __namespaces = new global::Microsoft.Maui.Controls.Xaml.Internals.XmlNamespaceResolver();
-          __namespaces.Add("", "http://schemas.microsoft.com/dotnet/2021/maui");
-          __namespaces.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
-          __namespaces.Add("controls", "clr-namespace:valraNix.Controls");
-          __namespaces.Add("converters", "clr-namespace:valraNix.Converters");
-          __namespaces.Add("entities", "clr-namespace:rennozo.Models.Entities;assembly=rennozo.Models");
-          __namespaces.Add("releases", "clr-namespace:rennozo.Models.Releases;assembly=rennozo.Models");
-          __namespaces.Add("res", "clr-namespace:rennozo.Models.Resources;assembly=rennozo.Models");
-          __namespaces.Add("toolkit", "http://schemas.microsoft.com/dotnet/2022/maui/toolkit");
-          var __styleServices = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider();
-          __styleServices.Add(typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), __styleTarget);
-          __styleServices.Add(typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), __styleTarget);
-          __styleServices.Add(typeof (global::Microsoft.Maui.Controls.Xaml.IXamlTypeResolver), new global::Microsoft.Maui.Controls.Xaml.Internals.XamlTypeResolver(__namespaces, typeof (global::valraNix.Resources.ControlTemplates.AppTemplatesDictionary.PlaylistStatusTemplate).Assembly));
-          __styleServices.Add(typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1556, 36)));
-          __that2.Style = (global::Microsoft.Maui.Controls.Style)((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)new global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension
+          global::Microsoft.Maui.Controls.Grid.SetColumn(activityIndicator, 1);
+          var indicatorStyleValues = new object[parentValues.Length + 3];
+          global::System.Array.Copy(parentValues, 0, indicatorStyleValues, 3, parentValues.Length);
+          indicatorStyleValues[0] = activityIndicator;
+          indicatorStyleValues[1] = contentGrid;
+          indicatorStyleValues[2] = statusFrame;
+          var indicatorStyleTarget = new global::Microsoft.Maui.Controls.Xaml.Internals.SimpleValueTargetProvider(indicatorStyleValues, global::Microsoft.Maui.Controls.VisualElement.StyleProperty, new global::Microsoft.Maui.Controls.Internals.INameScope[] { frameScope, frameScope, frameScope, frameScope, _scope46, _scope0 }, false);
+          var indicatorStyleNamespaces = new global::Microsoft.Maui.Controls.Xaml.Internals.XmlNamespaceResolver();
+          indicatorStyleNamespaces.Add("", "http://schemas.microsoft.com/dotnet/2021/maui");
+          indicatorStyleNamespaces.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
+          indicatorStyleNamespaces.Add("controls", "clr-namespace:valraNix.Controls");
+          indicatorStyleNamespaces.Add("converters", "clr-namespace:valraNix.Converters");
+          indicatorStyleNamespaces.Add("entities", "clr-namespace:rennozo.Models.Entities;assembly=rennozo.Models");
+          indicatorStyleNamespaces.Add("releases", "clr-namespace:rennozo.Models.Releases;assembly=rennozo.Models");
+          indicatorStyleNamespaces.Add("res", "clr-namespace:rennozo.Models.Resources;assembly=rennozo.Models");
+          indicatorStyleNamespaces.Add("toolkit", "http://schemas.microsoft.com/dotnet/2022/maui/toolkit");
+          var indicatorStyleServices = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider();
+          indicatorStyleServices.Add(typeof (global::Microsoft.Maui.Controls.Xaml.IProvideValueTarget), indicatorStyleTarget);
+          indicatorStyleServices.Add(typeof (global::Microsoft.Maui.Controls.Xaml.IReferenceProvider), indicatorStyleTarget);
+          indicatorStyleServices.Add(typeof (global::Microsoft.Maui.Controls.Xaml.IXamlTypeResolver), new global::Microsoft.Maui.Controls.Xaml.Internals.XamlTypeResolver(indicatorStyleNamespaces, typeof (global::valraNix.Resources.ControlTemplates.AppTemplatesDictionary.PlaylistStatusTemplate).Assembly));
+          indicatorStyleServices.Add(typeof (global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider(new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(1556, 36)));
+          activityIndicator.Style = (global::Microsoft.Maui.Controls.Style)((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension)new global::Microsoft.Maui.Controls.Xaml.StaticResourceExtension
           {
             Key = "activity-indicator-content",
-          }).ProvideValue(__styleServices);
-          __that2.Triggers.Add(new global::Microsoft.Maui.Controls.DataTrigger(typeof (global::Microsoft.Maui.Controls.ActivityIndicator))
+          }).ProvideValue(indicatorStyleServices);
+          activityIndicator.Triggers.Add(new global::Microsoft.Maui.Controls.DataTrigger(typeof (global::Microsoft.Maui.Controls.ActivityIndicator))
           {
             Binding = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension<global::Microsoft.Maui.Controls.BindingBase>)new global::Microsoft.Maui.Controls.Xaml.BindingExtension
             {
@@ -424,7 +424,7 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
               },
             },
           });
-          __that2.Triggers.Add(new global::Microsoft.Maui.Controls.DataTrigger(typeof (global::Microsoft.Maui.Controls.ActivityIndicator))
+          activityIndicator.Triggers.Add(new global::Microsoft.Maui.Controls.DataTrigger(typeof (global::Microsoft.Maui.Controls.ActivityIndicator))
           {
             Binding = ((global::Microsoft.Maui.Controls.Xaml.IMarkupExtension<global::Microsoft.Maui.Controls.BindingBase>)new global::Microsoft.Maui.Controls.Xaml.BindingExtension
             {
@@ -440,9 +440,9 @@ public partial class AppTemplatesDictionary : global::Microsoft.Maui.Controls.Re
               },
             },
           });
-          __that.Children.Add(__that2);
-          __rootInstance.Content = __that;
-          return __rootInstance;
+          contentGrid.Children.Add(activityIndicator);
+          statusFrame.Content = contentGrid;
+          return statusFrame;
         }
       }
 }
