@@ -281,8 +281,7 @@ public partial class ReleaseDetailsPage : ContentPage
 		Grid.SetColumnSpan(artistsLayout, 2);
 		artistsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "ArtistsCollection");
 		artistsLayout.SetBinding(VisualElement.IsVisibleProperty, "IsNotBusy");
-		var artistTemplate = new ArtistItemTemplate { root = this };
-		BindableLayout.SetItemTemplate(artistsLayout, new DataTemplate(artistTemplate.LoadDataTemplate));
+		BindableLayout.SetItemTemplate(artistsLayout, new DataTemplate(new ArtistItemTemplate { root = this }.LoadDataTemplate));
 		contentGrid.Children.Add(artistsLayout);
 
 		// Record label
@@ -350,7 +349,7 @@ public partial class ReleaseDetailsPage : ContentPage
 		{
 			FontFamily = "Figtree-SemiBold",
 			FontSize = 16,
-			TextColor = new Color(1f, 1f, 1f, 1f),
+			TextColor = Colors.White,
 			VerticalOptions = LayoutOptions.Center
 		};
 		Grid.SetColumn(labelNameLabel, 0);
@@ -430,8 +429,7 @@ public partial class ReleaseDetailsPage : ContentPage
 		Grid.SetColumnSpan(tracksLayout, 2);
 		tracksLayout.SetBinding(BindableLayout.ItemsSourceProperty, "TracksCollection");
 		tracksLayout.SetBinding(VisualElement.IsVisibleProperty, "IsNotBusy");
-		var trackTemplate = new TrackItemTemplate { root = this };
-		BindableLayout.SetItemTemplate(tracksLayout, new DataTemplate(trackTemplate.LoadDataTemplate));
+		BindableLayout.SetItemTemplate(tracksLayout, new DataTemplate(new TrackItemTemplate { root = this }.LoadDataTemplate));
 		contentGrid.Children.Add(tracksLayout);
 
 		ScrollView.Content = contentGrid;
