@@ -32,7 +32,7 @@ public partial class ReleaseDetailsPage : ContentPage
 			FontFamily = "Figtree-ExtraBold",
 			FontSize = 9,
 			HorizontalTextAlignment = TextAlignment.Center,
-			TextColor = new Color(1f, 1f, 1f, 1f),
+			TextColor = Colors.White,
 			VerticalTextAlignment = TextAlignment.Center
 		};
 		numberLabel.SetBinding(Label.TextProperty, nameof(Track.TrackNumber));
@@ -55,7 +55,7 @@ public partial class ReleaseDetailsPage : ContentPage
 		{
 			FontFamily = "Figtree-SemiBold",
 			FontSize = 14,
-			TextColor = new Color(1f, 1f, 1f, 1f),
+			TextColor = Colors.White,
 			VerticalOptions = LayoutOptions.Center
 		};
 		nameLabel.SetBinding(Label.TextProperty, nameof(Track.Name));
@@ -134,7 +134,7 @@ public partial class ReleaseDetailsPage : ContentPage
 			{
 				FontFamily = "Figtree-SemiBold",
 				FontSize = 16,
-				TextColor = new Color(1f, 1f, 1f, 1f),
+				TextColor = Colors.White,
 				VerticalOptions = LayoutOptions.Center
 			};
 			nameLabel.SetBinding(Label.TextProperty, nameof(UserArtist.Name));

@@ -63,7 +63,7 @@ namespace valraNix.Resources.ControlTemplates
 				busyIndicator.SetBinding(ActivityIndicator.IsRunningProperty, new Binding("Submitted"));
 				busyIndicator.SetBinding(VisualElement.IsVisibleProperty, new Binding("Submitted"));
 				busyIndicator.VerticalOptions = LayoutOptions.Center;
-				busyIndicator.Color = new Color(1f, 1f, 1f, 1f);
+				busyIndicator.Color = Colors.White;
 				contentGrid.Children.Add(busyIndicator);
 
 				buttonFrame.Content = contentGrid;

@@ -42,7 +42,7 @@ public partial class AppTemplatesDictionary
 		    FontSize = 14,
 		    HeightRequest = 38,
 		    LineBreakMode = LineBreakMode.TailTruncation,
-		    TextColor = new Color(1f, 1f, 1f, 1f),
+		    TextColor = Colors.White,
 		    VerticalTextAlignment = TextAlignment.Center
 	    };
 	    artistName.SetBinding(Label.TextProperty, new Binding("Artist.Name"));

@@ -71,7 +71,7 @@ namespace valraNix.Resources.ControlTemplates
                 FontFamily = "Figtree-SemiBold",
                 FontSize = 16,
                 HeightRequest = 22,
-                TextColor = new Color(1f, 1f, 1f, 1f),
+                TextColor = Colors.White,
                 VerticalOptions = LayoutOptions.Center
             };
             artistName.SetBinding(Label.TextProperty, "Artist.Name");
